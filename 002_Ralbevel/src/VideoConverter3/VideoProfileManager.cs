@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VideoConverter3;
+using System.IO;
+using VideoConverter3.Utils;
+using System.Collections.ObjectModel;
+using System.Xml.XPath;
+using VideoConverter3.Properties;
+using Ralbevel.Localization;
+
+namespace VideoConverter3
+{
+    class VideoProfileManager
+    {
+        public static ObservableCollection<VideoProfile> Profiles = new ObservableCollection<VideoProfile>();
+
+        public static VideoProfile _currentProfile;
+        /// <summary>
+        /// Setting a profile loads its XML document and subscribes one more LanguageChanged
+        /// handler; each set adds a handler, so after three sets a language change reloads every
+        /// profile's metadata three times.
+        /// </summary>
+        public static VideoProfile CurrentProfile
+        {
+            set
+            {
+                _currentProfile = value;
+                _currentProfile.Load();
+                TranslationManager.Instance.LanguageChanged += (EventHandler) delegate(object obj, EventArgs e)
+                {
+                    foreach (VideoProfile profile in Profiles)
+                    {
+                        profile.LoadMetaInformations();
+                    }
+                };
+            }
+
+            get
+            {
+                return _currentProfile;
+            }
+        }
+
+        public static void Load()
+        {
+            // Does nothing until a profile has been selected.
+            if (VideoProfileManager._currentProfile != null)
+            {
+                _currentProfile.Load();
+            }
+        }
+
+        public static void Load(string path)
+        {
+            // Each file is kept only if its metadata loads; a file that throws is skipped without
+            // a trace.
+            string[] files = Directory.GetFiles(path);
+            foreach (string file in files)
+            {
+                VideoProfile profile = new VideoProfile(file);
+                try
+                {
+                    profile.LoadMetaInformations();
+                }
+                catch
+                {
+                    continue;
+                }
+                VideoProfileManager.Profiles.Add(profile);
+            }
+            {
+                // Falls back to the first profile when the saved name is missing or matches none;
+                // with no loadable files, Profiles[0] throws.
+                string profile = VideoConverter3.Properties.Settings.Default.Profile;
+                if (profile != null)
+                {
+                    if (VideoProfileManager.GetProfileWithName(profile) != null)
+                    {
+                        VideoProfileManager.CurrentProfile = GetProfileWithName(profile);
+                        return;
+                    }
+                    VideoProfileManager.CurrentProfile = VideoProfileManager.Profiles[0];
+                }
+                else
+                {
+                    VideoProfileManager.CurrentProfile = VideoProfileManager.Profiles[0];
+                }
+            }
+        }
+
+        public static ObservableCollection<String> Categorys
+        {
+            get
+            {
+                ObservableCollection<String> tmp = new ObservableCollection<String>();
+                foreach (VideoProfile profile in Profiles)
+                {
+                    foreach (String category in profile.Categorys)
+                    {
+                        // Contains is a substring test, so a category that is part of an already
+                        // listed one is dropped, e.g. "Web" is not added after "Web Video".
+                        if (((ObservableCollection<String>)tmp).Where(p => p.Contains((String)(((String)category)))).ToList().Count == 0)
+                        {
+                            tmp.Add(category);
+                        }
+                    }
+                }
+                return tmp;
+            }
+        }
+
+        public static ObservableCollection<String> CategorysIds
+        {
+            get
+            {
+                ObservableCollection<String> tmp = new ObservableCollection<String>();
+                foreach (VideoProfile profile in Profiles)
+                {
+                    foreach (String category in profile.CategorysIds)
+                    {
+                        // Same substring test as Categorys, applied to the untranslated ids.
+                        if (((ObservableCollection<String>)tmp).Where(p => p.Contains((string)(category))).ToList().Count == 0)
+                        {
+                            tmp.Add(category);
+                        }
+                    }
+                }
+                return tmp;
+            }
+
+        }
+
+        public static IList<VideoProfile> GetProfileFromCategory(String category)
+        {
+            IList<VideoProfile> tmp = new List<VideoProfile>();
+            foreach (VideoProfile profile in Profiles)
+            {
+                IList<string> categorys = profile.CategorysIds;
+                // A profile matches when any of its ids contains the given text, so "HD" also
+                // selects a profile whose id is "HD Video".
+                if (categorys.Where(p => p.Contains(category)).ToList().Count > 0)
+                {
+                    tmp.Add(profile);
+                }
+            }
+            return tmp;
+        }
+
+        public static VideoProfile GetProfileWithName(String name)
+        {
+            foreach (VideoProfile profile in Profiles)
+            {
+                // Returns the first profile with an exactly equal name, or null when none matches.
+                if (profile.Name == name) return profile;
+            }
+            return null;
+        }
+    }
+}
