@@ -1,6 +1,5 @@
 using Ralbevel.Exceptions;
 using Ralbevel.Localization;
-using Ralbevel.Log;
 using Ralbevel.Util;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Media.Effects;
 using System.ComponentModel;
-using VideoConverter3.Translator;
 using Ralbevel.Localization;
 using System.Threading;
 using System.IO;

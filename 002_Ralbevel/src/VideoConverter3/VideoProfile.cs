@@ -7,11 +7,9 @@ using VideoConverter3.Properties;
 using Ralbevel.Localization;
 using System.Windows.Interop;
 using System.Xml.XPath;
-using VideoConverter3.Models;
 using System.Collections;
 using System.Windows;
 using System.Windows.Media.TextFormatting;
-using Ralbevel.MediaConverter;
 using System.Globalization;
 
 namespace VideoConverter3

@@ -282,7 +282,7 @@ namespace Ralbevel.ApplicationUtils
 
       // check what file can be used
       string traceFile = GetRegistryString("Settings", "LogFile", null, new RegistryKey[] { Registry.LocalMachine, Registry.CurrentUser });
-      if (!StringExtensionsClass.IsNullOrWhiteSpace(traceFile))
+      if (!string.IsNullOrWhiteSpace(traceFile))
       {
         // setup trace output file 
         var fileListener = new TextWriterTraceListener(traceFile);
@@ -589,7 +589,7 @@ namespace Ralbevel.ApplicationUtils
       }
 
       // now add subfolder
-      if (!StringExtensionsClass.IsNullOrWhiteSpace(subfolder))
+      if (!string.IsNullOrWhiteSpace(subfolder))
       {
         RVal = Path.Combine(RVal, subfolder);
       }
@@ -856,7 +856,7 @@ namespace Ralbevel.ApplicationUtils
       string langname = TranslationManager.Instance.GetString("IDS_DLG_T0_HELP_CULTURE");
       // The translation system returns the id wrapped in "!" when the entry is missing; that text
       // is not a culture name, so it is skipped.
-      if (!StringExtensionsClass.IsNullOrWhiteSpace(langname) && string.Compare(langname, "!IDS_DLG_T0_HELP_CULTURE!") != 0)
+      if (!string.IsNullOrWhiteSpace(langname) && string.Compare(langname, "!IDS_DLG_T0_HELP_CULTURE!") != 0)
       {
         try
         {
@@ -936,7 +936,7 @@ namespace Ralbevel.ApplicationUtils
       string helpFile = GetHelpFileFullName(cultureinfo, helpDirectory, "chm");
 
       // if not found look for pdf
-      if (StringExtensionsClass.IsNullOrWhiteSpace(helpFile))
+      if (string.IsNullOrWhiteSpace(helpFile))
       {
         helpFile = GetHelpFileFullName(cultureinfo, helpDirectory, "pdf");
       }
@@ -944,7 +944,7 @@ namespace Ralbevel.ApplicationUtils
       try
       {
         // ensure we did find a file
-        if (StringExtensionsClass.IsNullOrWhiteSpace(helpFile))
+        if (string.IsNullOrWhiteSpace(helpFile))
         {
           throw new MissingComponentException(string.Format(TranslationManager.Instance.GetString("IDS_MSG_T1_FILE_NOT_FOUND"),
                                                             Assembly.GetEntryAssembly().GetName().Name + ".chm"));

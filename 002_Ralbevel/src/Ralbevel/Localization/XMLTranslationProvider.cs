@@ -12,7 +12,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Xml;
 using Ralbevel.ApplicationUtils;
-using Ralbevel.Diagnostics;
 using Ralbevel.Exceptions;
 
 namespace Ralbevel.Localization

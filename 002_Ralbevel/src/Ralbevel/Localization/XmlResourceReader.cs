@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Resources;
 using System.Windows.Resources;
 using System.Xml.Linq;
-using Ralbevel.Diagnostics;
 using Ralbevel.Exceptions;
 
 namespace Ralbevel.Localization

@@ -11,7 +11,6 @@ using System.IO;
 using Ralbevel.Util;
 using Ralbevel.Localization;
 using Ralbevel.Exceptions;
-using HDX4VideoSites;
 using VideoExplorer;
 #endregion
 
