@@ -117,14 +117,14 @@ namespace VideoConverter3.ViewModel.Utils
                         foreach (var framerate in frate)
                         {
                             // Five-character frame rates are shown in a shorter form. A value
-                            // ending in "000" has its zeros stripped, so "25000" becomes "25". Any
+                            // ending in "000" loses those three zeros, so "25000" becomes "25". Any
                             // other value gets a comma after the second digit, so "29970" becomes
                             // "29,970".
                             if (framerate != null && framerate.Length == 5)
                             {
                                 if (framerate.EndsWith("000"))
                                 {
-                                    correctrate.Add(framerate.Replace("0", ""));
+                                    correctrate.Add(framerate.Remove(framerate.Length - 3));
                                 }
                                 else
                                 {
@@ -136,7 +136,7 @@ namespace VideoConverter3.ViewModel.Utils
                             {
                                 if (framerate.EndsWith("000"))
                                 {
-                                    correctrate.Add(framerate.Replace("0", ""));
+                                    correctrate.Add(framerate.Remove(framerate.Length - 3));
                                 }
                                 else
                                 {
@@ -179,7 +179,7 @@ namespace VideoConverter3.ViewModel.Utils
                 string elementSelected = value.ToString();
                 int position = elements.IndexOf(elementSelected);
                 VideoProfileElement.Element("m_CmDevice/vDeviceFrameRate")["lUserChoice"] = position;
-                OnPropertyChanged("SelectedFrameRate");
+                OnPropertyChanged("FrameRateSelected");
             }
         }
 
