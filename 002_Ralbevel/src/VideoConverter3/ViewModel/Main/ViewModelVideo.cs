@@ -5,13 +5,9 @@ namespace VideoConverter3.ViewModel.Main {
     /// <summary>
     /// One file or DVD in the video list.
     /// </summary>
-    internal class ViewModelVideo : ViewModelBase {
+    internal class ViewModelVideo : ViewModelConvertItem {
 
         #region variables
-
-        private bool? _isChecked;
-        private bool _isConverting;
-        private double _convertProgress;
         private BitmapSource _image;
         private bool _isImageLoaded;
 
@@ -50,64 +46,7 @@ namespace VideoConverter3.ViewModel.Main {
         /// </summary>
         public int MainTitle { get; set; }
 
-        /// <summary>
-        /// Cut points in seconds; 0 converts the whole file.
-        /// </summary>
-        public double StartCut { get; set; }
-        public double StopCut { get; set; }
-
         #endregion file information
-
-        #region ischecked
-
-        /// <summary>
-        /// 
-        /// </summary>
-        public bool? IsChecked {
-            get {
-                return _isChecked;
-            }
-            set {
-                _isChecked = value;
-
-                OnPropertyChanged( "IsChecked" );
-            }
-        }
-        #endregion ischecked
-
-        #region isconverting
-
-        /// <summary>
-        /// 
-        /// </summary>
-        public bool IsConverting {
-            get {
-                return _isConverting;
-            }
-            set {
-                _isConverting = value;
-
-                OnPropertyChanged( "IsConverting" );
-            }
-        }
-        #endregion isconverting
-
-        #region convertprogress
-
-        /// <summary>
-        /// 0 to 100.
-        /// </summary>
-        public double ConvertProgress {
-            get {
-                return _convertProgress;
-            }
-            set {
-                _convertProgress = value;
-
-                OnPropertyChanged( "ConvertProgress" );
-            }
-        }
-        #endregion convertprogress
 
         #region image
 

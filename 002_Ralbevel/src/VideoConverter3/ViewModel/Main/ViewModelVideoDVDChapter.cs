@@ -4,15 +4,10 @@ namespace VideoConverter3.ViewModel.Main {
     /// <summary>
     /// One chapter of a DVD title in the video list.
     /// </summary>
-    internal class ViewModelVideoDVDChapter : ViewModelBase {
+    internal class ViewModelVideoDVDChapter : ViewModelConvertItem {
 
         #region variables
-
         private ViewModelVideoDVDTitle _parent;
-
-        private bool? _isChecked;
-        private bool _isConverting;
-        private double _convertProgress;
         #endregion
 
         #region constructor
@@ -45,12 +40,6 @@ namespace VideoConverter3.ViewModel.Main {
         /// </summary>
         public double StartTime { get; set; }
 
-        /// <summary>
-        /// Cut points in seconds; 0 converts the whole chapter.
-        /// </summary>
-        public double StartCut { get; set; }
-        public double StopCut { get; set; }
-
         #endregion chapter information
 
         #region title
@@ -64,57 +53,6 @@ namespace VideoConverter3.ViewModel.Main {
             }
         }
         #endregion title
-
-        #region ischecked
-
-        /// <summary>
-        /// 
-        /// </summary>
-        public bool? IsChecked {
-            get {
-                return _isChecked;
-            }
-            set {
-                _isChecked = value;
-
-                OnPropertyChanged( "IsChecked" );
-            }
-        }
-        #endregion ischecked
-
-        #region isconverting
-
-        /// <summary>
-        /// 
-        /// </summary>
-        public bool IsConverting {
-            get {
-                return _isConverting;
-            }
-            set {
-                _isConverting = value;
-
-                OnPropertyChanged( "IsConverting" );
-            }
-        }
-        #endregion isconverting
-
-        #region convertprogress
-
-        /// <summary>
-        /// 0 to 100.
-        /// </summary>
-        public double ConvertProgress {
-            get {
-                return _convertProgress;
-            }
-            set {
-                _convertProgress = value;
-
-                OnPropertyChanged( "ConvertProgress" );
-            }
-        }
-        #endregion convertprogress
 
         #endregion properties---------------------------------------------------------------------------------------
     }// class

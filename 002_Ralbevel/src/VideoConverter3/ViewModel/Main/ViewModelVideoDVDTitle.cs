@@ -5,15 +5,11 @@ namespace VideoConverter3.ViewModel.Main {
     /// <summary>
     /// One title of a DVD in the video list.
     /// </summary>
-    internal class ViewModelVideoDVDTitle : ViewModelBase {
+    internal class ViewModelVideoDVDTitle : ViewModelConvertItem {
 
         #region variables
-
         private ViewModelVideo _parent;
 
-        private bool? _isChecked;
-        private bool _isConverting;
-        private double _convertProgress;
         private int _selectedLanguage;
         private int _selectedSubpicture;
 
@@ -49,12 +45,6 @@ namespace VideoConverter3.ViewModel.Main {
         public ObservableCollection<string> Subpictures { get; set; }
         public ObservableCollection<int> LanguageIDS { get; set; }
         public ObservableCollection<int> SubpictureIDS { get; set; }
-
-        /// <summary>
-        /// Cut points in seconds; 0 converts the whole title.
-        /// </summary>
-        public double StartCut { get; set; }
-        public double StopCut { get; set; }
 
         #endregion title information
 
@@ -103,57 +93,6 @@ namespace VideoConverter3.ViewModel.Main {
             }
         }
         #endregion selectedsubpicture
-
-        #region ischecked
-
-        /// <summary>
-        /// 
-        /// </summary>
-        public bool? IsChecked {
-            get {
-                return _isChecked;
-            }
-            set {
-                _isChecked = value;
-
-                OnPropertyChanged( "IsChecked" );
-            }
-        }
-        #endregion ischecked
-
-        #region isconverting
-
-        /// <summary>
-        /// 
-        /// </summary>
-        public bool IsConverting {
-            get {
-                return _isConverting;
-            }
-            set {
-                _isConverting = value;
-
-                OnPropertyChanged( "IsConverting" );
-            }
-        }
-        #endregion isconverting
-
-        #region convertprogress
-
-        /// <summary>
-        /// 0 to 100.
-        /// </summary>
-        public double ConvertProgress {
-            get {
-                return _convertProgress;
-            }
-            set {
-                _convertProgress = value;
-
-                OnPropertyChanged( "ConvertProgress" );
-            }
-        }
-        #endregion convertprogress
 
         #region chapters
 
