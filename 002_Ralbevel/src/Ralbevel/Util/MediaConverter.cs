@@ -19,8 +19,8 @@ namespace Ralbevel.Util
         private IHDX4MediaConverter converter = null;
 
         /// <summary>
-        /// Throws when the engine is not registered. The sink stays connected for the engine's
-        /// life, so the stop notification that follows an Abort still arrives.
+        /// Creates the engine and connects this object as its notification sink. The sink stays
+        /// connected for the engine's life, so the stop notification after an Abort still arrives.
         /// </summary>
         public MediaConverter()
         {
