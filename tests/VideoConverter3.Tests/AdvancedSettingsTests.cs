@@ -62,6 +62,11 @@ namespace VideoConverter3.Tests
 
             Attribute(AacEncoder + "vSampletrate", "lUserChoice").Value = "3";
             Assert.Equal("48000", settings.AudioSampleratesSelected);
+
+            Attribute("m_CmFile/m_CmVideo/vEncoders", "m_lChoice").Value = "-1";
+            Assert.Equal(0.0, settings.VideoBitrateValue);
+            settings.VideoBitrateValue = settings.VideoBitrateDefault;
+            Assert.Equal("2000", Attribute("m_CmFile/m_CmVideo/vEncoders/H264/iBitrate", "value").Value);
         }
 
         [Fact]
@@ -115,8 +120,9 @@ namespace VideoConverter3.Tests
             Assert.Equal(true, settings.FrameRatesVisibility);
             Assert.Equal(true, settings.FrameRatesChangeable);
 
+            // The keep-frame-rate lock is the view model's own; the profile's flag stays.
             settings.FrameRatesChangeable = false;
-            Assert.Equal("1", Attribute("m_CmDevice/vDeviceFrameRate", "hrChangeable").Value);
+            Assert.Equal("0", Attribute("m_CmDevice/vDeviceFrameRate", "hrChangeable").Value);
             Assert.Equal(false, settings.FrameRatesChangeable);
 
             settings.FrameRatesChangeable = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -48,6 +49,16 @@ namespace VideoConverter3.Tests
         {
             Assert.Same(VideoProfileManager.Profiles[1], VideoProfileManager.GetProfileWithName("AVI (Xvid)"));
             Assert.Null(VideoProfileManager.GetProfileWithName("avi (xvid)"));
+        }
+
+        [Fact]
+        public void AProfileThatCannotBeWrittenIsNotTakenAsSaved()
+        {
+            VideoProfile profile = new VideoProfile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Profiles", "Video", "MP4_H264.xml"));
+            profile.Load();
+            profile.File = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "MP4_H264.xml");
+
+            Assert.ThrowsAny<IOException>(() => profile.Save());
         }
     }
 }

@@ -136,16 +136,18 @@ namespace VideoConverter3
             Document = null;
         }
 
+        /// <summary>
+        /// Write errors, and a null Document after Unload, go to the caller.
+        /// </summary>
         public void Save()
         {
             try
             {
-                // Write errors are swallowed, and a null Document after Unload makes this a silent
-                // no-op.
                 Document.Save(File);
             }
             catch
             {
+                throw;
             }
         }
     }

@@ -16,6 +16,8 @@ namespace VideoConverter3.ViewModel.Utils
     class ViewModelAdvancedSettings : ViewModelBase
     {
         private bool _resolutionChangeable;
+        private bool _resizeModesChangeable = true;
+        private bool _frameRatesChangeable = true;
         private bool _visibility;
         private bool _qualityOptionIsEnabled = true;
         private ICommand _resetCommand;
@@ -72,16 +74,14 @@ namespace VideoConverter3.ViewModel.Utils
         }
 
         /// <summary>
-        /// Unlike ResolutionSelected, this indexes the list directly, so a stored -1 makes it
-        /// throw.
+        /// The profile names no default screen size, so the default is no choice, shown as
+        /// ResolutionSelected shows a stored -1.
         /// </summary>
         public object ResolutionDefault
         {
             get
             {
-                int choice = (int)VideoProfileElement.Element("m_CmDevice/vDeviceScreenSizes")["m_lChoice"];
-                var resolutions = (ObservableCollection<string>)Resolutions;
-                return resolutions[choice];
+                return KeepResolutionDefault;
             }
         }
 
@@ -205,8 +205,9 @@ namespace VideoConverter3.ViewModel.Utils
         }
 
         /// <summary>
-        /// Editable only when the profile marks the setting both changeable and visible. Any failed
-        /// cast, such as a missing flag, yields false.
+        /// Editable only when the profile marks the setting both changeable and visible and the
+        /// source frame rate is not kept. Any failed cast, such as a missing flag, yields false.
+        /// The setter holds the keep lock here and leaves the profile's own flag as it is.
         /// </summary>
         public object FrameRatesChangeable
         {
@@ -214,7 +215,7 @@ namespace VideoConverter3.ViewModel.Utils
             {
                 try
                 {
-                    return ((bool) VideoProfileElement.Element("m_CmDevice/vDeviceFrameRate")["hrChangeable"]) && ((bool)FrameRatesVisibility);
+                    return _frameRatesChangeable && ((bool) VideoProfileElement.Element("m_CmDevice/vDeviceFrameRate")["hrChangeable"]) && ((bool)FrameRatesVisibility);
                 }
                 catch
                 {
@@ -223,7 +224,7 @@ namespace VideoConverter3.ViewModel.Utils
             }
             set
             {
-                VideoProfileElement.Element("m_CmDevice/vDeviceFrameRate")["hrChangeable"] = value;
+                _frameRatesChangeable = (bool)value;
                 OnPropertyChanged("FrameRatesChangeable");
             }
         }
@@ -262,8 +263,8 @@ namespace VideoConverter3.ViewModel.Utils
                 IList<VideoProfileElement> all_bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
-                // Unlike Min, Max and Default, this guards against a missing encoder choice by
-                // returning VideoBitrateDefault.
+                // Unlike Min and Max, this guards against a missing encoder choice by returning
+                // VideoBitrateDefault, which is 0 then.
                 if (selectedcodec == -1 || selectedcodec >= all_bitrates.Count)
                 {
                     return VideoBitrateDefault;
@@ -280,7 +281,9 @@ namespace VideoConverter3.ViewModel.Utils
                 // midpoints going to the even neighbour.
                 selected_bitrate = Convert.ToInt32(value);
 
-                all_bitrates[selectedcodec].Child("iBitrate")["value"] = selected_bitrate;
+                // With no encoder chosen there is no bitrate to store.
+                if (selectedcodec != -1 && selectedcodec < all_bitrates.Count)
+                    all_bitrates[selectedcodec].Child("iBitrate")["value"] = selected_bitrate;
                 OnPropertyChanged("VideoBitrateValue");
             }
         }
@@ -292,6 +295,10 @@ namespace VideoConverter3.ViewModel.Utils
                 IList<VideoProfileElement> all_bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
+                if (selectedcodec == -1 || selectedcodec >= all_bitrates.Count)
+                {
+                    return 0.0;
+                }
                 return Convert.ToDouble(all_bitrates[selectedcodec].Child("iBitrate")["defValue"]);
             }
         }
@@ -356,13 +363,17 @@ namespace VideoConverter3.ViewModel.Utils
             }
         }
 
+        /// <summary>
+        /// Like FrameRatesChangeable, the setter holds the keep lock here and leaves the profile's
+        /// own flag as it is.
+        /// </summary>
         public object ResizeModesChangeable
         {
             get
             {
                 try
                 {
-                    return ((bool) VideoProfileElement.Element("m_CmFile/eResizeMode")["hrChangeable"]) && ((bool)ResizeModesVisibility);
+                    return _resizeModesChangeable && ((bool) VideoProfileElement.Element("m_CmFile/eResizeMode")["hrChangeable"]) && ((bool)ResizeModesVisibility);
                 }
                 catch
                 {
@@ -371,7 +382,7 @@ namespace VideoConverter3.ViewModel.Utils
             }
             set
             {
-                VideoProfileElement.Element("m_CmFile/eResizeMode")["hrChangeable"] = value;
+                _resizeModesChangeable = (bool)value;
                 OnPropertyChanged("ResizeModesChangeable");
             }
         }
@@ -457,9 +468,7 @@ namespace VideoConverter3.ViewModel.Utils
                 {
                     IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                     int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                    // This combines the channel flag with the audio bitrate visibility, not the
-                    // channel visibility.
-                    return ((bool) bitrates[selectedcodec].Child("eStereoMode")["hrChangeable"]) && ((bool)AudioBitratesVisibility);
+                    return ((bool) bitrates[selectedcodec].Child("eStereoMode")["hrChangeable"]) && ((bool)AudioChannelsVisibility);
                 }
                 catch
                 {
@@ -654,15 +663,14 @@ namespace VideoConverter3.ViewModel.Utils
                 int userChoice = (int)VideoProfileElement.Element("m_CmFile/eResizeMode")["dwUserChoice"];
 
                 var elements = (ObservableCollection<string>)KeepResolution;
-                if (userChoice == -1 || userChoice >= elements.Count)
+                if (userChoice == -1 || userChoice >= item.Count)
                 {
                     return KeepResolutionDefault;
                 }
 
                 // Choosing the keep entry locks the resize mode and resolution controls. This
                 // getter has a side effect: it sets ResizeModesChangeable and
-                // ResolutionChangeable, which writes hrChangeable back into the profile and raises
-                // their change notifications.
+                // ResolutionChangeable, which raises their change notifications.
                 if (userChoice == minusinnexIs)
                 {
                     ResizeModesChangeable = false;
@@ -761,8 +769,8 @@ namespace VideoConverter3.ViewModel.Utils
             {
 
                 // A false bChangeFrameRate means the source frame rate is kept, shown as the first
-                // (ON) entry. Reading this also sets FrameRatesChangeable, which writes
-                // hrChangeable into the profile.
+                // (ON) entry. Reading this also sets FrameRatesChangeable, which locks the frame
+                // rates while the source frame rate is kept.
                 bool beCHange = (bool)VideoProfileElement.Element("m_CmFile/bChangeFrameRate")["value"];
                 var elements = (ObservableCollection<string>)KeepFramerate;
                 if (!beCHange)
