@@ -50,10 +50,11 @@ namespace VideoConverter3
                 {
                     try
                     {
-                        // Any missing key in this chain throws and is swallowed, leaving the
-                        // default language in place.
-                        Microsoft.Win32.RegistryKey roamingKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("SuperEasy Software").OpenSubKey("Video Converter 3");
+                        // A missing key leaves roamingKey null, so GetValue throws and is swallowed,
+                        // leaving the default language in place.
+                        Microsoft.Win32.RegistryKey roamingKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\SuperEasy Software\Video Converter 3");
                         object settingsVersion = roamingKey.GetValue("Language");
+                        roamingKey.Close();
                         if (settingsVersion != null && settingsVersion.ToString().Length > 0)
                         {
                             foreach (var culture in Ralbevel.Localization.TranslationManager.Instance.Languages)
@@ -132,7 +133,7 @@ namespace VideoConverter3
 
         /// <summary>
         /// When another copy is already running, base.OnStartup is skipped, so the Startup handler
-        /// and its window never run for this copy.
+        /// and its window never run for this copy, and this copy shuts down.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -140,6 +141,7 @@ namespace VideoConverter3
             if (!ApplicationInstanceManager.CreateSingleInstance(System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, SingleInstanceCallback))
             {
                 // Another instance alreay exists, exit
+                Shutdown();
                 return;
             }
 

@@ -70,16 +70,14 @@ namespace VideoConverter3
                 }
                 
                 Properties.Settings.Default.WindowState = WindowState;
-                
-
-                // Language and profile are saved only when size and position are remembered too,
-                // because Save is called inside this branch.
-                Properties.Settings.Default.Language = TranslationManager.Instance.CurrentLanguage.Name;
-
-                Properties.Settings.Default.Profile = VideoProfileManager.CurrentProfile.Name;
-
-                Properties.Settings.Default.Save();
             }
+
+            // Language and profile are saved whether or not size and position are remembered.
+            Properties.Settings.Default.Language = TranslationManager.Instance.CurrentLanguage.Name;
+
+            Properties.Settings.Default.Profile = VideoProfileManager.CurrentProfile.Name;
+
+            Properties.Settings.Default.Save();
         }
 
         public void SetBlurEffect(bool blur)
@@ -190,22 +188,22 @@ namespace VideoConverter3
             // Autoupdate
             ViewModel.ViewModelMain.VMMain.AutoUpdate();
 
-            // Any DPI other than the four listed leaves the factor at 0, which would scale the
-            // layout to nothing.
+            // A DPI between the four listed gets the factor of the next lower one, e.g. 168 DPI
+            // (175 %) that of 144.
             double scaleToDpi = 0;
-            if (dpix == 192)
+            if (dpix >= 192)
             {
                 scaleToDpi = 0.7;
             }
-            else if (dpix == 144)
+            else if (dpix >= 144)
             {
                 scaleToDpi = 0.8;
             }
-            else if (dpix == 120)
+            else if (dpix >= 120)
             {
                 scaleToDpi = 0.9;
             }
-            else if (dpix == 96)
+            else
             {
                 scaleToDpi = 1;
             }
@@ -247,24 +245,30 @@ namespace VideoConverter3
                 Scale.ScaleY = 0.75f * scaleToDpi;
             }
 
+            // A size restored in the constructor is kept; otherwise the window opens at its minimum.
+            bool restored = Properties.Settings.Default.RememberWindowSizePosition && Properties.Settings.Default.Location != System.Windows.Rect.Empty;
             if (primaryScreenWidth > 1200)
             {
-                // The fixed size is also set as the minimum, so the window cannot be shrunk below
-                // what was set at load.
-                MinWidth = this.Width = 1000;
+                // The fixed size is the minimum, so the window cannot be shrunk below it.
+                MinWidth = 1000;
             }
             else
             {
                 // On narrow screens a 200-pixel margin is left, e.g. 1024 - 200 = 824.
-                MinWidth = this.Width = primaryScreenWidth - 200;
+                MinWidth = primaryScreenWidth - 200;
             }
             if (primaryScreenHeight > 1000)
             {
-                MinHeight = Height = 900;
+                MinHeight = 900;
             }
             else
             {
-                MinHeight = Height = primaryScreenHeight - 100;
+                MinHeight = primaryScreenHeight - 100;
+            }
+            if (!restored)
+            {
+                this.Width = MinWidth;
+                this.Height = MinHeight;
             }
         }
 

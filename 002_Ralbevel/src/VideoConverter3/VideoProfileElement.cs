@@ -66,9 +66,8 @@ namespace VideoConverter3
         }
 
         /// <summary>
-        /// A missing attribute leaves attribute null, so both get and set throw
-        /// NullReferenceException. Reading from a missing element yields the boxed int 0 rather
-        /// than a typed default.
+        /// Reading a missing attribute yields the typed default of its prefix, and setting one adds
+        /// it. Reading from a missing element yields the boxed int 0 rather than a typed default.
         /// </summary>
         public object this[string key]
         {
@@ -79,8 +78,8 @@ namespace VideoConverter3
                     if (element != null)
                     {
                         XmlAttribute attribute = element.Attributes[key];
-                        IProfileValueConverter converter = GetConverter(attribute.Name);
-                        return converter.Convert(attribute.Value);
+                        IProfileValueConverter converter = GetConverter(key);
+                        return converter.Convert(attribute != null ? attribute.Value : null);
                     }
                     return 0;
                 }
@@ -95,7 +94,7 @@ namespace VideoConverter3
                 {
                     if (element != null)
                     {
-                        XmlAttribute attribute = element.Attributes[key];
+                        XmlAttribute attribute = element.Attributes[key] ?? element.Attributes.Append(element.OwnerDocument.CreateAttribute(key));
                         IProfileValueConverter converter = GetConverter(attribute.Name);
                         // A null value is stored as "" without calling the converter, so a numeric
                         // setting saved as null reads back as 0.

@@ -8,6 +8,7 @@ using System.Collections.ObjectModel;
 using System.Xml.XPath;
 using VideoConverter3.Properties;
 using Ralbevel.Localization;
+using Ralbevel.Exceptions;
 
 namespace VideoConverter3
 {
@@ -16,10 +17,18 @@ namespace VideoConverter3
         public static ObservableCollection<VideoProfile> Profiles = new ObservableCollection<VideoProfile>();
 
         public static VideoProfile _currentProfile;
+        private static EventHandler languageChanged = delegate(object obj, EventArgs e)
+        {
+            foreach (VideoProfile profile in Profiles)
+            {
+                profile.LoadMetaInformations();
+            }
+        };
+
         /// <summary>
-        /// Setting a profile loads its XML document and subscribes one more LanguageChanged
-        /// handler; each set adds a handler, so after three sets a language change reloads every
-        /// profile's metadata three times.
+        /// Setting a profile loads its XML document and subscribes the LanguageChanged handler,
+        /// once however often the profile is set, so a language change reloads every profile's
+        /// metadata once.
         /// </summary>
         public static VideoProfile CurrentProfile
         {
@@ -27,13 +36,8 @@ namespace VideoConverter3
             {
                 _currentProfile = value;
                 _currentProfile.Load();
-                TranslationManager.Instance.LanguageChanged += (EventHandler) delegate(object obj, EventArgs e)
-                {
-                    foreach (VideoProfile profile in Profiles)
-                    {
-                        profile.LoadMetaInformations();
-                    }
-                };
+                TranslationManager.Instance.LanguageChanged -= languageChanged;
+                TranslationManager.Instance.LanguageChanged += languageChanged;
             }
 
             get
@@ -71,7 +75,11 @@ namespace VideoConverter3
             }
             {
                 // Falls back to the first profile when the saved name is missing or matches none;
-                // with no loadable files, Profiles[0] throws.
+                // with no loadable files, the profiles are reported missing.
+                if (VideoProfileManager.Profiles.Count == 0)
+                {
+                    throw new MissingComponentException(path);
+                }
                 string profile = VideoConverter3.Properties.Settings.Default.Profile;
                 if (profile != null)
                 {
@@ -98,9 +106,9 @@ namespace VideoConverter3
                 {
                     foreach (String category in profile.Categorys)
                     {
-                        // Contains is a substring test, so a category that is part of an already
-                        // listed one is dropped, e.g. "Web" is not added after "Web Video".
-                        if (((ObservableCollection<String>)tmp).Where(p => p.Contains((String)(((String)category)))).ToList().Count == 0)
+                        // Only an equal category is dropped, so "Web" is still added after "Web
+                        // Video".
+                        if (((ObservableCollection<String>)tmp).Where(p => p.Equals((String)(((String)category)))).ToList().Count == 0)
                         {
                             tmp.Add(category);
                         }
@@ -119,8 +127,8 @@ namespace VideoConverter3
                 {
                     foreach (String category in profile.CategorysIds)
                     {
-                        // Same substring test as Categorys, applied to the untranslated ids.
-                        if (((ObservableCollection<String>)tmp).Where(p => p.Contains((string)(category))).ToList().Count == 0)
+                        // Same test as Categorys, applied to the untranslated ids.
+                        if (((ObservableCollection<String>)tmp).Where(p => p.Equals((string)(category))).ToList().Count == 0)
                         {
                             tmp.Add(category);
                         }
@@ -137,9 +145,9 @@ namespace VideoConverter3
             foreach (VideoProfile profile in Profiles)
             {
                 IList<string> categorys = profile.CategorysIds;
-                // A profile matches when any of its ids contains the given text, so "HD" also
-                // selects a profile whose id is "HD Video".
-                if (categorys.Where(p => p.Contains(category)).ToList().Count > 0)
+                // A profile matches when any of its ids equals the given one, so "HD" does not
+                // select a profile whose id is "HD Video".
+                if (categorys.Where(p => p.Equals(category)).ToList().Count > 0)
                 {
                     tmp.Add(profile);
                 }

@@ -530,12 +530,12 @@ namespace Ralbevel.ApplicationUtils
       // Used as the fallback when the Shell Folders key has no "My Video" value. The subfolder and
       // create parameters are not used by this method.
       var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "My Videos");
-      var key = Registry.CurrentUser;
       // CreateSubKey opens the key, creating it if needed, so the lookup never works on a null
       // key.
-      key = key.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders");
-      var myvideo = key.GetValue("My Video", folder) as string;
-      return myvideo;
+      using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders"))
+      {
+        return key.GetValue("My Video", folder) as string;
+      }
     }
 
     /// <summary>
@@ -562,21 +562,21 @@ namespace Ralbevel.ApplicationUtils
                 usePath = string.Format(@"{0}_{1}",
                                         title.Replace(" ", ""),
                                         setupUpgradeCode);
-                RVal = Path.Combine(RVal, usePath);
                 break;
 
               case USE_FEATURES.USE_PRODUCTID_FOR_SETTINGS:
                 usePath = string.Format(@"{0}_{1}",
                                         title.Replace(" ", ""),
                                         ProductID);
-                RVal = Path.Combine(RVal, usePath);
                 break;
 
               default:
-                RVal = Path.Combine(RVal, title);
+                usePath = title;
                 break;
             }
           }
+          // As in the constructor, the last feature listed decides the folder.
+          RVal = Path.Combine(RVal, usePath);
         }
         else
         {
@@ -639,11 +639,11 @@ namespace Ralbevel.ApplicationUtils
               value = subKey.GetValue(key, defaultValue);
               if (value != null)
               {
-                // If a later tree also has a value of the wrong kind, that value stays in value
-                // and is returned, since value is only replaced by the default when it is null.
+                // A value of the wrong kind is dropped, so a later tree or the default is used.
                 if (subKey.GetValueKind(key) != registryValueKind)
                 {
                   Trace.WriteLine("inproper registryValueKind", "Ralbevel.Common.Registry " + Path.Combine(path, key));
+                  value = null;
                 }
                 else
                 {
@@ -680,11 +680,11 @@ namespace Ralbevel.ApplicationUtils
     {
       try
       {
-        // A null section writes straight into the application key. Otherwise CreateSubKey creates
-        // the section if it is missing.
-        using (RegistryKey subKey = (section == null ? currentUserRegistryKey : currentUserRegistryKey.CreateSubKey(section)))
+        // A null section writes straight into the application key, which stays open. Otherwise
+        // CreateSubKey creates the section if it is missing.
+        using (RegistryKey subKey = (section == null ? null : currentUserRegistryKey.CreateSubKey(section)))
         {
-          subKey.SetValue(key, value, registryValueKind);
+          (subKey ?? currentUserRegistryKey).SetValue(key, value, registryValueKind);
         }
       }
       catch (Exception e)
@@ -958,6 +958,7 @@ namespace Ralbevel.ApplicationUtils
           Process helpProcess = new Process();
           helpProcess.StartInfo.FileName = helpFile;
           helpProcess.Start();
+          helpProcess.Dispose();
         }
         else
         {
@@ -1063,13 +1064,18 @@ namespace Ralbevel.ApplicationUtils
       // version has been read.
       AppDomain domain = AppDomain.CreateDomain("AD #2", (Evidence)null, appdomainsetup);
 
-      Assembly asm = domain.Load(assemblyname);
-      var ver = FileVersionInfo.GetVersionInfo(asm.Location);
-      Trace.WriteLine(ver.FileVersion.ToString() + " (" + ver.FileDescription + ")");
+      try
+      {
+        Assembly asm = domain.Load(assemblyname);
+        var ver = FileVersionInfo.GetVersionInfo(asm.Location);
+        Trace.WriteLine(ver.FileVersion.ToString() + " (" + ver.FileDescription + ")");
 
-      RVal = new Version(ver.FileVersion);
-
-      AppDomain.Unload(domain);
+        RVal = new Version(ver.FileVersion);
+      }
+      finally
+      {
+        AppDomain.Unload(domain);
+      }
       
       return RVal;
     }

@@ -131,10 +131,17 @@ namespace Ralbevel.Localization
                     //27984 perform locking on instance creation
                     lock (m_lock)
                     {
-                        // The static field must be assigned before the CurrentLanguage calls
+                        // Another thread may have built it while this one waited.
+                        if (_translationManager != null && _translationManager.TranslationProvider != null)
+                        {
+                            return _translationManager;
+                        }
+                        // The static field is assigned once the provider is set, so no other
+                        // thread sees a manager without one, and before the CurrentLanguage calls
                         // below, because the setter reads the language list through it.
-                        _translationManager = new TranslationManager();
-                        _translationManager.TranslationProvider = new XMLTranslationProvider("Resources", Assembly.GetEntryAssembly());
+                        TranslationManager manager = new TranslationManager();
+                        manager.TranslationProvider = new XMLTranslationProvider("Resources", Assembly.GetEntryAssembly());
+                        _translationManager = manager;
                         if (_translationManager.TranslationProvider == null)
                         {
                             throw new Exception("Not all required attributes (company and or title) are set!");

@@ -64,13 +64,14 @@ namespace Ralbevel.Localization
                         foreach (System.Collections.DictionaryEntry entry in resourceReader)
                         {
                             String key = (String)entry.Key;
-                            if (Regex.IsMatch(key, ".xml"))
+                            if (Regex.IsMatch(key, @"\.xml$"))
                             {
                                     Uri uri = new Uri("pack://application:,,,/" + key);
                                     System.IO.Stream input = Application.GetResourceStream(uri).Stream;
                                     XmlDocument doc = new XmlDocument();
                                     doc.XmlResolver = null;
                                     doc.Load(input);
+                                    input.Close();
 
                                 // The root element must carry a Language attribute. It must name a
                                 // known culture and equal, ignoring case, the five characters
@@ -96,6 +97,7 @@ namespace Ralbevel.Localization
 
                             }
                         }
+                        resourceReader.Close();
                         // Returns so that the folder scan below runs only when the folder exists.
                         return;
                     }
@@ -108,7 +110,7 @@ namespace Ralbevel.Localization
                     // list.
                     if (localizationFiles.Length == 0)
                     {
-                        Trace.WriteLine("No resource XML files found in  {0}!!!", AppDomain.CurrentDomain.BaseDirectory);
+                        Trace.WriteLine(string.Format("No resource XML files found in {0}!!!", directory.FullName));
                         throw new MissingComponentException("Missing Translation XML", ActionType.OfferRepairAndOrUpdateFromBugreport);
                     }
 

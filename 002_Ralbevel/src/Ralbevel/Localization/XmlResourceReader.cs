@@ -93,7 +93,7 @@ namespace Ralbevel.Localization
             // when no resource info is returned.
             if (!File.Exists(sFile))
             {
-                String translationFilePath = "pack://application:,,,/translation/" + sFileName.ToLower();
+                String translationFilePath = "pack://application:,,,/translation/" + sFileName.ToLowerInvariant();
                 StreamResourceInfo info = System.Windows.Application.GetResourceStream(new Uri(translationFilePath));
                 if (info == null)
                 {
@@ -107,6 +107,7 @@ namespace Ralbevel.Localization
                     {
                         string line = streamReader.ReadToEnd();
                         document = XDocument.Parse(line);
+                        streamReader.Close();
                     }
                 }
             }

@@ -172,7 +172,7 @@ namespace Ralbevel.Util
         }
 
         /// <summary>
-        /// Clears every result field except bHasVideoStream and format.
+        /// Clears every result field except format.
         /// </summary>
         private void ResetAll()
         {
@@ -194,6 +194,7 @@ namespace Ralbevel.Util
 
             sDRM = null;
             drm = (EMR_DRM_STATUS)0;
+            bHasVideoStream = false;
         }
 
         /// <summary>
@@ -215,6 +216,12 @@ namespace Ralbevel.Util
             try // hack
             {
                 oMediaReveal2.GetDRMStatus(out DRMstatus);
+            }
+            catch { }
+
+            try
+            {
+                oMediaReveal2.Close();
             }
             catch { }
 
@@ -367,7 +374,7 @@ namespace Ralbevel.Util
                 oMediaReveal2.GetTitleStreamsInfo(0, out streamInfo); //0 = 1st Title 
                 UInt32 ivid = 0; 
                 streamInfo.GetNumberOfVideoStreams(out ivid);
-                // bHasVideoStream is only ever set to true here, never to false.
+                // ResetAll cleared bHasVideoStream, so it is true only for this file's video.
                 if (ivid > 0)
                     bHasVideoStream = true;                
             }
@@ -546,8 +553,8 @@ namespace Ralbevel.Util
 
             // If no video bitrate was reported, it is derived as file bitrate minus audio bitrate,
             // both already in kbps. For example 1500 − 128 gives "1372 kbps". This runs after the
-            // "-" assignment and replaces it.
-            if(iVideoBitrate == 0)
+            // "-" assignment and replaces it, unless the audio takes the whole file bitrate.
+            if(iVideoBitrate == 0 && iFileBitrate > iAudioBitrate)
             {
                 iVideoBitrate = (UInt32)(iFileBitrate - iAudioBitrate);
                 sVideoBitrate = iVideoBitrate.ToString() + " kbps";
@@ -941,6 +948,11 @@ namespace Ralbevel.Util
                 }
             }
 
+            try
+            {
+                oMediaReveal2.Close();
+            }
+            catch { }
             return vCollection;
         }
 
@@ -1101,6 +1113,11 @@ namespace Ralbevel.Util
                 vCollection.Add(oVID);
             }
 
+            try
+            {
+                oMediaReveal2.Close();
+            }
+            catch { }
             return vCollection;
         }
 
@@ -1285,6 +1302,12 @@ namespace Ralbevel.Util
                 sBitsPerSample = "";
                 iBitsPerSample = 0;
             }
+
+            try
+            {
+                oMediaReveal2.Close();
+            }
+            catch { }
         }
     }
 }

@@ -63,7 +63,7 @@ namespace VideoConverter3.View.Navigation {
             popup.StaysOpen = true;
 
             // Problem occurs when minimizing window
-            wnd.LocationChanged += ( sender1, args1 ) => {
+            System.EventHandler locationChanged = ( sender1, args1 ) => {
                 // Moving the offset by one and back, e.g. 0 to 1 to 0, makes the popup recompute
                 // its position so it follows the window. The net offset is unchanged.
                 var horiOffset = popup.HorizontalOffset;
@@ -74,9 +74,10 @@ namespace VideoConverter3.View.Navigation {
                 popup.VerticalOffset = vertOffset + 1;
                 popup.VerticalOffset = vertOffset;
             };
+            wnd.LocationChanged += locationChanged;
 
             // This fires when window is resized.
-            wnd.SizeChanged += ( sender2, args2 ) => {
+            SizeChangedEventHandler sizeChanged = ( sender2, args2 ) => {
                 var horiOffset = popup.HorizontalOffset;
                 popup.HorizontalOffset = horiOffset + 1;
                 popup.HorizontalOffset = horiOffset;
@@ -85,8 +86,9 @@ namespace VideoConverter3.View.Navigation {
                 popup.VerticalOffset = vertOffset + 1;
                 popup.VerticalOffset = vertOffset;
             };
+            wnd.SizeChanged += sizeChanged;
 
-            wnd.LostFocus += ( sender3, args3 ) => {
+            RoutedEventHandler lostFocus = ( sender3, args3 ) => {
                 if( currentPopup != null ) {
                     NavigationSub nsub = ( NavigationSub )currentPopup.Child;
                     ViewModelNavigationSub vmsub = ( ViewModelNavigationSub )nsub.DataContext;
@@ -102,22 +104,36 @@ namespace VideoConverter3.View.Navigation {
                     }
                 }
             };
+            wnd.LostFocus += lostFocus;
 
             // The bar hides buttons scrolled partly out of view, and this closes the popup with
-            // its button.
-            this.IsVisibleChanged += ( obj, args ) => {
+            // its button. The shared tracker is cleared only while it holds this popup.
+            DependencyPropertyChangedEventHandler isVisibleChanged = ( obj, args ) => {
                 popup.IsOpen = false;
                 popup.StaysOpen = false;
-                currentPopup = null;
+                if( currentPopup == popup ) {
+                    currentPopup = null;
+                }
             };
+            this.IsVisibleChanged += isVisibleChanged;
 
             // The preview event reaches the window before the clicked element, so every click
             // closes the popup.
-            wnd.PreviewMouseDown += ( obj, args ) => {
+            MouseButtonEventHandler previewMouseDown = ( obj, args ) => {
                 // When we click on the window, on any cordinates current popup should get closed
                 popup.IsOpen = false;
                 popup.StaysOpen = false;
                 currentPopup = null;
+            };
+            wnd.PreviewMouseDown += previewMouseDown;
+
+            // A closed popup is never shown again, so its handlers go with it.
+            popup.Closed += ( obj, args ) => {
+                wnd.LocationChanged -= locationChanged;
+                wnd.SizeChanged -= sizeChanged;
+                wnd.LostFocus -= lostFocus;
+                this.IsVisibleChanged -= isVisibleChanged;
+                wnd.PreviewMouseDown -= previewMouseDown;
             };
         }
     }

@@ -230,8 +230,10 @@ namespace VideoConverter3.ViewModel.Main {
 
                 foreach( string file in files ) {
                     foreach( string filtertype in filter ) {
-                        if( System.IO.Path.GetFileName( file ).EndsWith( filtertype.Replace( "*", "" ) ) ) {
+                        if( System.IO.Path.GetFileName( file ).EndsWith( filtertype.Replace( "*", "" ), StringComparison.OrdinalIgnoreCase ) ) {
                             fileList.Add( file );
+                            // ".m2ts" also ends with ".ts": each file is added once.
+                            break;
                         }
                     }
                 }/// go through list
@@ -326,7 +328,7 @@ namespace VideoConverter3.ViewModel.Main {
                                 addFileChapter.Parent = addFileTitle;
                                 addFileChapter.FileName = itemchapter.Title;
                                 if( itemtitle.Subpictures != null && itemtitle.Subpictures.Count > itemtitle.SelectedSubpicture && !string.IsNullOrEmpty( itemtitle.Subpictures[itemtitle.SelectedSubpicture] ) && itemtitle.Subpictures[itemtitle.SelectedSubpicture] != "-" ) {
-                                    addFileChapter.FileName += "_" + itemtitle.Languages[itemtitle.SelectedLanguage];
+                                    addFileChapter.FileName += "_" + itemtitle.Subpictures[itemtitle.SelectedSubpicture];
                                 }
                                 addFileChapter.StartCut = itemchapter.StartCut;
                                 addFileChapter.StopCut = itemchapter.StopCut;
@@ -426,7 +428,6 @@ namespace VideoConverter3.ViewModel.Main {
                         // go through video elements -> only delete files not that are in the list so far...
                         foreach( ViewModelVideo itemvideo in ViewModelMain.VMMain.VideoContainer.VideoList.Videos ) {
                             if( currentElementTargetFile == itemvideo.Path ) {
-                                System.Windows.Forms.MessageBox.Show( "OLD: " + currentElementTargetFile + ", NEW: " + itemvideo.Path );
                                 canDelete = true;
                             }
                         }
@@ -435,7 +436,9 @@ namespace VideoConverter3.ViewModel.Main {
                             System.IO.File.Delete( currentElementTargetFile );
                         }
                     }
-                    catch { }
+                    catch( Exception ex ) {
+                        System.Windows.Forms.MessageBox.Show( ex.Message, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1 );
+                    }
                 }
             }
 
