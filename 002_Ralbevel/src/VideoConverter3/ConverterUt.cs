@@ -257,11 +257,11 @@ namespace VideoConverter3
             // currentFile is the last job that reported progress and starts at -1, so an error is
             // put on the job after it. With 5 jobs, currentFile 2 gives job 3, and currentFile 4
             // gives 5, which is out of range, so job 4 is used.
-            int x = currentFile;
-            x++;
-            if (x < 0 || x >= convertList.Count)
+            int jobIndex = currentFile;
+            jobIndex++;
+            if (jobIndex < 0 || jobIndex >= convertList.Count)
             {
-                x = currentFile;
+                jobIndex = currentFile;
             }
             // This takes the dispatcher of whichever thread raises the converter event, not
             // necessarily the UI thread.
@@ -269,11 +269,11 @@ namespace VideoConverter3
             args.ErrorCode = e.ErrorCode;
             args.ErrorMsg = e.ErrorText;
             args.CurrentCulture = currentCulture;
-            args.FileDataConvert = convertList[x];
-            args.UniqueIdentifier = convertList[x].UniqueIdentifier;
+            args.FileDataConvert = convertList[jobIndex];
+            args.UniqueIdentifier = convertList[jobIndex].UniqueIdentifier;
             args.Files = convertList.Count;
-            args.CurrentFile = x;
-            args.File = GetSourceFile(convertList[x]);
+            args.CurrentFile = jobIndex;
+            args.File = GetSourceFile(convertList[jobIndex]);
             if (OnErrorConvert != null) OnErrorConvert(sender, args);
         }
 
@@ -286,9 +286,9 @@ namespace VideoConverter3
             // event is still built and sent afterwards.
             if (e.JobsCount != convertList.Count)
             {
-                MediaConverterErrorEventArgs erreval = new MediaConverterErrorEventArgs(-1, "Job removed.");
+                MediaConverterErrorEventArgs errorArgs = new MediaConverterErrorEventArgs(-1, "Job removed.");
                 Abort();
-                OnErrorConverter(sender, erreval);
+                OnErrorConverter(sender, errorArgs);
             }
             args.Dispatcher = Dispatcher.CurrentDispatcher;
             args.CurrentCulture = currentCulture;
@@ -302,8 +302,8 @@ namespace VideoConverter3
             args.OutputFile = e.OutputFile;
             // Both progress values arrive in tenths and are scaled down, so a reported 455 becomes
             // 45.5.
-            args.FileProgress = (double)e.JobProgress / 10.0;
-            args.Progress = (double)e.Progress / 10.0;
+            args.FileProgress = e.JobProgress / 10.0;
+            args.Progress = e.Progress / 10.0;
 
             // This is remembered so that a later error can be put on the job that follows the last
             // one reporting progress.
@@ -334,9 +334,9 @@ namespace VideoConverter3
             args.FileIdentifiers = new List<int>();
             // Identifiers are listed in job order, so index n matches CurrentFile n in progress
             // events.
-            foreach (IFileDataConvert fiel in convertList)
+            foreach (IFileDataConvert file in convertList)
             {
-                args.FileIdentifiers.Add(fiel.UniqueIdentifier);
+                args.FileIdentifiers.Add(file.UniqueIdentifier);
             }
 
             if (OnStartConvert != null) OnStartConvert(sender, args);

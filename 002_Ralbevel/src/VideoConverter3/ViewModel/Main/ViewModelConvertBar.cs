@@ -298,7 +298,6 @@ namespace VideoConverter3.ViewModel.Main {
                     addFile.FileName = itemvideo.Title;
                     addFile.StartCut = itemvideo.StartCut;
                     addFile.StopCut = itemvideo.StopCut;
-                    addFile.StopCut = itemvideo.StopCut;
                     addFile.IsDVD = true;
                     addFile.Titles = new List<FileDataDVDTitleConvert>();
 
@@ -306,8 +305,6 @@ namespace VideoConverter3.ViewModel.Main {
                     FileDataDVDChapterConvert addFileChapter;
 
                     foreach( ViewModelVideoDVDTitle itemtitle in itemvideo.Titles ) {
-                        addFileTitle = null;
-
                         addFileTitle = new FileDataDVDTitleConvert();
                         addFileTitle.Parent = addFile;
                         addFileTitle.FileName = itemtitle.Title;
@@ -423,16 +420,16 @@ namespace VideoConverter3.ViewModel.Main {
                 DialogResult dr = System.Windows.Forms.MessageBox.Show( message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1 );
                 if( dr == System.Windows.Forms.DialogResult.Yes ) {
                     try {
-                        bool canDelete = false;
+                        bool isListedFile = false;
 
                         // go through video elements -> only delete files not that are in the list so far...
                         foreach( ViewModelVideo itemvideo in ViewModelMain.VMMain.VideoContainer.VideoList.Videos ) {
                             if( currentElementTargetFile == itemvideo.Path ) {
-                                canDelete = true;
+                                isListedFile = true;
                             }
                         }
 
-                        if( !canDelete ) {
+                        if( !isListedFile ) {
                             System.IO.File.Delete( currentElementTargetFile );
                         }
                     }
