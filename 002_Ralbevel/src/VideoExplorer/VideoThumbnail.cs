@@ -130,7 +130,7 @@ namespace VideoExplorer
                 {
                     // bydata holds exactly one row, width times bytes per pixel. For example, 320
                     // pixels at BGR32 is 1280 bytes.
-                    oHDX4Thumbnail.GetDataLine(iHeight - i, ref bydata[0], iWidth * (iBitsPerPixel/8));;
+                    oHDX4Thumbnail.GetDataLine(iHeight - i, ref bydata[0], iWidth * (iBitsPerPixel/8));
                 }
                 catch (System.Runtime.InteropServices.COMException)
                 {
@@ -141,20 +141,20 @@ namespace VideoExplorer
             //
             byte[] bys = oStream.ToArray();
             //Read Header
-            PixelFormat ePixelFomat = System.Windows.Media.PixelFormats.Bgr32;
+            PixelFormat ePixelFormat = System.Windows.Media.PixelFormats.Bgr32;
             if (m_ePixelFormat == HDX4VideoExplorer.EHDX4DSBCPixelFormat.eDSBCPixelFormat_BGR24)
-                ePixelFomat = System.Windows.Media.PixelFormats.Bgr24;
+                ePixelFormat = System.Windows.Media.PixelFormats.Bgr24;
             if (m_ePixelFormat == HDX4VideoExplorer.EHDX4DSBCPixelFormat.eDSBCPixelFormat_BGR32)
-                ePixelFomat = System.Windows.Media.PixelFormats.Bgr32;
+                ePixelFormat = System.Windows.Media.PixelFormats.Bgr32;
             //
             int iWidthPixels = iWidth;
             int iHeightPixels = iHeight;
             // Stride rounds up to whole bytes. For example, (320*32+7)/8 = 1280, which matches the
             // row length written above.
-            int iStride = (iWidthPixels * ePixelFomat.BitsPerPixel + 7) / 8;
+            int iStride = (iWidthPixels * ePixelFormat.BitsPerPixel + 7) / 8;
             //create bitmap
             BitmapSource biBitmapResult = BitmapSource.Create(iWidthPixels, iHeightPixels, 96d, 96d
-                                                , ePixelFomat, null, bys, iStride);
+                                                , ePixelFormat, null, bys, iStride);
             // Freezing makes the bitmap usable from threads other than the one that created it.
             biBitmapResult.Freeze();
             //

@@ -304,26 +304,26 @@ namespace Ralbevel.Util
             {
                 // The duration arrives in 100-ns units and is reduced to whole seconds.
                 // 36,615,000,000 becomes 3661 s, which shows as "01 : 01 : 01".
-                lDuration /= 10000000;
+                lDuration /= TimeSpan.TicksPerSecond;
 
-                int ms5 = (int)lDuration;
-                int min5 = ms5 / 60;
-                ms5 = ms5 % 60;
+                int seconds = (int)lDuration;
+                int minutes = seconds / 60;
+                seconds = seconds % 60;
 
-                int hours5 = min5 / 60;
-                min5 = min5 % 60;
+                int hours = minutes / 60;
+                minutes = minutes % 60;
 
-                String h5;
-                String m5;
-                String s5;
-                h5 = string.Format("{0:D2}", hours5);
-                m5 = string.Format("{0:D2}", min5);
-                s5 = string.Format("{0:D2}", ms5);
+                String hh;
+                String mm;
+                String ss;
+                hh = string.Format("{0:D2}", hours);
+                mm = string.Format("{0:D2}", minutes);
+                ss = string.Format("{0:D2}", seconds);
                 // This method separates with " : "; the audio CD methods use ":" without spaces.
-                string duration5 = h5 + " : " + m5 + " : " + s5;
+                string duration = hh + " : " + mm + " : " + ss;
 
 
-                sFileDuration = duration5;
+                sFileDuration = duration;
                 lFileDuration = lDuration;
             }
 
@@ -709,10 +709,10 @@ namespace Ralbevel.Util
                 int iSelectLang = 0;
                 // Index 0 of each name list is "-" with ID −1 in the parallel ID list, so stream z
                 // sits at index z+1. The name and ID lists must stay the same length and order.
-                var avspKcaTab = new System.Collections.ArrayList();
-                avspKcaTab.Add("-");
-                var avspKcaIdTab = new System.Collections.ArrayList();
-                avspKcaIdTab.Add(-1);
+                var languages = new System.Collections.ArrayList();
+                languages.Add("-");
+                var languageIDs = new System.Collections.ArrayList();
+                languageIDs.Add(-1);
                 UInt32 iAudioStream;
                 streamInfo.GetNumberOfAudioStreams(out iAudioStream);
 
@@ -795,17 +795,17 @@ namespace Ralbevel.Util
                     // give an empty format part.
                     sCulture = sCulture + " " + sFormat + " (" + lChannels + ")";
 
-                    avspKcaTab.Add(sCulture);
+                    languages.Add(sCulture);
                     UInt32 iStreamID = 0;
                     audioInfo.GetStreamID(out iStreamID);
-                    avspKcaIdTab.Add((int)iStreamID);
+                    languageIDs.Add((int)iStreamID);
                 }
 
                 //sub picture streams
-                var subpKcaTab = new System.Collections.ArrayList();
-                subpKcaTab.Add("-");
-                var subpKcaIdTab = new System.Collections.ArrayList();
-                subpKcaIdTab.Add(-1);
+                var subpictures = new System.Collections.ArrayList();
+                subpictures.Add("-");
+                var subpictureIDs = new System.Collections.ArrayList();
+                subpictureIDs.Add(-1);
 
                 UInt32 iSubPStream;
                 streamInfo.GetNumberOfSubpictureStreams(out iSubPStream);
@@ -829,10 +829,10 @@ namespace Ralbevel.Util
                     {
                     }
 
-                    subpKcaTab.Add(sCulture);
+                    subpictures.Add(sCulture);
                     UInt32 iStreamID = 0;
                     subInfo.GetStreamID(out iStreamID);
-                    subpKcaIdTab.Add((int)iStreamID);
+                    subpictureIDs.Add((int)iStreamID);
                 }
 
                 //drive info
@@ -866,7 +866,7 @@ namespace Ralbevel.Util
                 string dur = "";
                 // TimeSpan.ToString gives "hh:mm:ss": 5400 s shows as "01:30:00".
                 if (lTdur > 0)
-                    dur = new TimeSpan(0, 0, (int)(lTdur/10000000)).ToString();
+                    dur = new TimeSpan(0, 0, (int)(lTdur / TimeSpan.TicksPerSecond)).ToString();
 
                 oVID.lDuration = lTdur;
                 oVID.FileDuration = dur;
@@ -875,19 +875,19 @@ namespace Ralbevel.Util
                 oVID.Duration = lTdur;
                 oVID.FileLink = folder;
                 oVID.iTitle = i;
-                UInt32 iCount2;
-                streamInfo.GetNumberOfChapters(out iCount2);
-                oVID.iNumberOfChapters = (int)iCount2;
+                UInt32 iChapterCount;
+                streamInfo.GetNumberOfChapters(out iChapterCount);
+                oVID.iNumberOfChapters = (int)iChapterCount;
                 // iChapter −1 marks a title row. Chapter rows carry their 0-based chapter index
                 // and iNumberOfChapters 0.
                 oVID.iChapter = -1;
                 oVID.IsSelected = true;
 
-                oVID.ColLanguages = avspKcaTab;
-                oVID.ColSubpictures = subpKcaTab;
+                oVID.ColLanguages = languages;
+                oVID.ColSubpictures = subpictures;
                 oVID.iSelectedLanguage = iSelectLang;
-                oVID.ColLanguageIDs = avspKcaIdTab;
-                oVID.ColSubpictureIDs = subpKcaIdTab;
+                oVID.ColLanguageIDs = languageIDs;
+                oVID.ColSubpictureIDs = subpictureIDs;
 
                 oVID.FileScreensize = vsize;
                 oVID.FileFramerate = frmrate;
@@ -912,13 +912,13 @@ namespace Ralbevel.Util
                     VideoDVDListData.VideoDVDListItem oVPC;
                     oVPC = new VideoDVDListData.VideoDVDListItem();
 
-                    oVPC.FileName = volLabel + " Title " + (int)(i + 1) + " - Chapter " + (int)(j + 1);
+                    oVPC.FileName = volLabel + " Title " + (i + 1) + " - Chapter " + (int)(j + 1);
                     oVPC.FileLink = folder;
                     oVPC.MetaTitle = volLabel; //collumn header
 
                     string durCh = "";
                     if (oChapter.llDuration > 0)
-                        durCh = new TimeSpan(0, 0, (int)(oChapter.llDuration/10000000)).ToString(); //mediareveal
+                        durCh = new TimeSpan(0, 0, (int)(oChapter.llDuration / TimeSpan.TicksPerSecond)).ToString(); //mediareveal
 
                     oVPC.FileDuration = durCh;
                     oVPC.Duration = oChapter.llDuration/10000000.0;
@@ -929,11 +929,11 @@ namespace Ralbevel.Util
 
                     // Chapter rows share the title's list instances, so changing one list changes
                     // it for the title and all its chapters.
-                    oVPC.ColLanguages = avspKcaTab;
-                    oVPC.ColSubpictures = subpKcaTab;
+                    oVPC.ColLanguages = languages;
+                    oVPC.ColSubpictures = subpictures;
                     oVPC.iSelectedLanguage = iSelectLang;
-                    oVPC.ColLanguageIDs = avspKcaIdTab;
-                    oVPC.ColSubpictureIDs = subpKcaIdTab;
+                    oVPC.ColLanguageIDs = languageIDs;
+                    oVPC.ColSubpictureIDs = subpictureIDs;
 
                     oVPC.FileScreensize = vsize;
                     oVPC.FileFramerate = frmrate;
@@ -1021,26 +1021,26 @@ namespace Ralbevel.Util
                 {
                     // Audio CD rows store lDuration and Duration in whole seconds, unlike DVD
                     // rows.
-                    lDuration /= 10000000;
+                    lDuration /= TimeSpan.TicksPerSecond;
 
-                    int ms5 = (int)lDuration;
-                    int min5 = ms5 / 60;
-                    ms5 = ms5 % 60;
+                    int seconds = (int)lDuration;
+                    int minutes = seconds / 60;
+                    seconds = seconds % 60;
 
-                    int hours5 = min5 / 60;
-                    min5 = min5 % 60;
+                    int hours = minutes / 60;
+                    minutes = minutes % 60;
 
-                    String h5;
-                    String m5;
-                    String s5;
-                    h5 = string.Format("{0:D2}", hours5);
-                    m5 = string.Format("{0:D2}", min5);
-                    s5 = string.Format("{0:D2}", ms5);
-                    string duration5 = h5 + ":" + m5 + ":" + s5;
+                    String hh;
+                    String mm;
+                    String ss;
+                    hh = string.Format("{0:D2}", hours);
+                    mm = string.Format("{0:D2}", minutes);
+                    ss = string.Format("{0:D2}", seconds);
+                    string duration = hh + ":" + mm + ":" + ss;
 
                     oVID.lDuration = lDuration;
                     oVID.Duration = lDuration;
-                    oVID.FileDuration = duration5;
+                    oVID.FileDuration = duration;
                 }
 
                 else
@@ -1164,25 +1164,25 @@ namespace Ralbevel.Util
 
             if (lDuration > 0)
             {
-                lDuration /= 10000000;
+                lDuration /= TimeSpan.TicksPerSecond;
 
-                int ms5 = (int)lDuration;
-                int min5 = ms5 / 60;
-                ms5 = ms5 % 60;
+                int seconds = (int)lDuration;
+                int minutes = seconds / 60;
+                seconds = seconds % 60;
 
-                int hours5 = min5 / 60;
-                min5 = min5 % 60;
+                int hours = minutes / 60;
+                minutes = minutes % 60;
 
-                String h5;
-                String m5;
-                String s5;
-                h5 = string.Format("{0:D2}", hours5);
-                m5 = string.Format("{0:D2}", min5);
-                s5 = string.Format("{0:D2}", ms5);
-                string duration5 = h5 + ":" + m5 + ":" + s5;
+                String hh;
+                String mm;
+                String ss;
+                hh = string.Format("{0:D2}", hours);
+                mm = string.Format("{0:D2}", minutes);
+                ss = string.Format("{0:D2}", seconds);
+                string duration = hh + ":" + mm + ":" + ss;
 
                 lFileDuration = lDuration;
-                sFileDuration = duration5;
+                sFileDuration = duration;
             }
 
             else

@@ -246,30 +246,30 @@ namespace VideoConverter3.Utils
 
                                 if (dvditem.ColLanguageIDs != null)
                                 {
-                                    for (int i1 = 0; i1 < dvditem.ColLanguageIDs.Count; i1++)
+                                    for (int i = 0; i < dvditem.ColLanguageIDs.Count; i++)
                                     {
-                                        title.LanguageIDS.Add(dvditem.ColLanguageIDs[i1]);
+                                        title.LanguageIDS.Add(dvditem.ColLanguageIDs[i]);
                                     }
                                 }
                                 if (dvditem.ColLanguages != null)
                                 {
-                                    for (int i1 = 0; i1 < dvditem.ColLanguages.Count; i1++)
+                                    for (int i = 0; i < dvditem.ColLanguages.Count; i++)
                                     {
-                                        title.Languages.Add(dvditem.ColLanguages[i1].ToString());
+                                        title.Languages.Add(dvditem.ColLanguages[i].ToString());
                                     }
                                 }
                                 if (dvditem.ColSubpictureIDs != null)
                                 {
-                                    for (int i1 = 0; i1 < dvditem.ColSubpictureIDs.Count; i1++)
+                                    for (int i = 0; i < dvditem.ColSubpictureIDs.Count; i++)
                                     {
-                                        title.SubpictureIDS.Add(dvditem.ColSubpictureIDs[i1]);
+                                        title.SubpictureIDS.Add(dvditem.ColSubpictureIDs[i]);
                                     }
                                 }
                                 if (dvditem.ColSubpictures != null)
                                 {
-                                    for (int i1 = 0; i1 < dvditem.ColSubpictures.Count; i1++)
+                                    for (int i = 0; i < dvditem.ColSubpictures.Count; i++)
                                     {
-                                        title.Subpictures.Add(dvditem.ColSubpictures[i1].ToString());
+                                        title.Subpictures.Add(dvditem.ColSubpictures[i].ToString());
                                     }
                                 }
                                 title.LanguageSelected = dvditem.iSelectedLanguage;
@@ -290,7 +290,7 @@ namespace VideoConverter3.Utils
                                 chapter.DVDChapterNumber = dvditem.iChapter;
                                 chapter.Duration = dvditem.FileDuration;
                                 // Dividing by 10,000,000 turns 900,000,000 into 90.
-                                chapter.DVDChapterStartTime = dvditem.lStartTime / 10000000;
+                                chapter.DVDChapterStartTime = dvditem.lStartTime / TimeSpan.TicksPerSecond;
                                 chapter.dDuration = dvditem.Duration;
                                 chapter.Title = title.Title + " - " + TranslationManager.Instance.Translate("IDS_DLG_T0_CHAPTER") + " " + number;
                                 chapter.MetaTitle = chapter.Title;
