@@ -80,12 +80,12 @@ namespace VideoConverter3
                 {
                     throw new MissingComponentException(path);
                 }
-                string profile = VideoConverter3.Properties.Settings.Default.Profile;
-                if (profile != null)
+                string profileName = VideoConverter3.Properties.Settings.Default.Profile;
+                if (profileName != null)
                 {
-                    if (VideoProfileManager.GetProfileWithName(profile) != null)
+                    if (VideoProfileManager.GetProfileWithName(profileName) != null)
                     {
-                        VideoProfileManager.CurrentProfile = GetProfileWithName(profile);
+                        VideoProfileManager.CurrentProfile = GetProfileWithName(profileName);
                         return;
                     }
                     VideoProfileManager.CurrentProfile = VideoProfileManager.Profiles[0];
@@ -108,7 +108,7 @@ namespace VideoConverter3
                     {
                         // Only an equal category is dropped, so "Web" is still added after "Web
                         // Video".
-                        if (((ObservableCollection<String>)tmp).Where(p => p.Equals((String)(((String)category)))).ToList().Count == 0)
+                        if (tmp.Where(p => p.Equals(category)).ToList().Count == 0)
                         {
                             tmp.Add(category);
                         }
@@ -128,7 +128,7 @@ namespace VideoConverter3
                     foreach (String category in profile.CategorysIds)
                     {
                         // Same test as Categorys, applied to the untranslated ids.
-                        if (((ObservableCollection<String>)tmp).Where(p => p.Equals((string)(category))).ToList().Count == 0)
+                        if (tmp.Where(p => p.Equals(category)).ToList().Count == 0)
                         {
                             tmp.Add(category);
                         }

@@ -35,7 +35,6 @@ namespace VideoConverter3.ViewModel.Utils
                 foreach (VideoProfileElement resolution in all_resolutions)
                 {
                     object sname = resolution["sName"];
-                    bool visible = (bool)resolution["hrVisible"];
                     if (sname != null)
                     {
                         resolutions.Add(sname.ToString());
@@ -238,10 +237,10 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
-                return Convert.ToDouble(bitrates[selectedcodec].Child("iBitrate")["minValue"]);
+                return Convert.ToDouble(encoders[selectedcodec].Child("iBitrate")["minValue"]);
             }
         }
 
@@ -249,10 +248,10 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
-                return Convert.ToDouble(bitrates[selectedcodec].Child("iBitrate")["maxValue"]);
+                return Convert.ToDouble(encoders[selectedcodec].Child("iBitrate")["maxValue"]);
             }
         }
 
@@ -260,20 +259,20 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> all_bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
+                IList<VideoProfileElement> all_encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
                 // Unlike Min and Max, this guards against a missing encoder choice by returning
                 // VideoBitrateDefault, which is 0 then.
-                if (selectedcodec == -1 || selectedcodec >= all_bitrates.Count)
+                if (selectedcodec == -1 || selectedcodec >= all_encoders.Count)
                 {
                     return VideoBitrateDefault;
                 }
-                return Convert.ToDouble(all_bitrates[selectedcodec].Child("iBitrate")["value"]);
+                return Convert.ToDouble(all_encoders[selectedcodec].Child("iBitrate")["value"]);
             }
             set
             {
-                IList<VideoProfileElement> all_bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
+                IList<VideoProfileElement> all_encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
                 int selected_bitrate = 0;
@@ -282,8 +281,8 @@ namespace VideoConverter3.ViewModel.Utils
                 selected_bitrate = Convert.ToInt32(value);
 
                 // With no encoder chosen there is no bitrate to store.
-                if (selectedcodec != -1 && selectedcodec < all_bitrates.Count)
-                    all_bitrates[selectedcodec].Child("iBitrate")["value"] = selected_bitrate;
+                if (selectedcodec != -1 && selectedcodec < all_encoders.Count)
+                    all_encoders[selectedcodec].Child("iBitrate")["value"] = selected_bitrate;
                 OnPropertyChanged("VideoBitrateValue");
             }
         }
@@ -292,14 +291,14 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> all_bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
+                IList<VideoProfileElement> all_encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmVideo/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmVideo/vEncoders")["m_lChoice"];
 
-                if (selectedcodec == -1 || selectedcodec >= all_bitrates.Count)
+                if (selectedcodec == -1 || selectedcodec >= all_encoders.Count)
                 {
                     return 0.0;
                 }
-                return Convert.ToDouble(all_bitrates[selectedcodec].Child("iBitrate")["defValue"]);
+                return Convert.ToDouble(all_encoders[selectedcodec].Child("iBitrate")["defValue"]);
             }
         }
 
@@ -307,18 +306,17 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> all_resolutions = VideoProfileElement.ElementChilds("m_CmFile/eResizeMode");
-                var resolutions = new ObservableCollection<string>();
-                foreach (VideoProfileElement resolution in all_resolutions)
+                IList<VideoProfileElement> all_modes = VideoProfileElement.ElementChilds("m_CmFile/eResizeMode");
+                var modes = new ObservableCollection<string>();
+                foreach (VideoProfileElement mode in all_modes)
                 {
-                    object sname = resolution["sName"];
-                    bool visible = (bool)resolution["hrVisible"];
+                    object sname = mode["sName"];
                     if (sname != null)
                     {
-                        resolutions.Add(sname.ToString());
+                        modes.Add(sname.ToString());
                     }
                 }
-                return resolutions;
+                return modes;
             }
         }
 
@@ -332,14 +330,14 @@ namespace VideoConverter3.ViewModel.Utils
                 {
                     choice = (int)VideoProfileElement.Element("m_CmFile/eResizeMode")["dwDefPropIndex"];
                 }
-                var resolutions = (ObservableCollection<string>)ResizeModes;
-                return resolutions[choice];
+                var modes = (ObservableCollection<string>)ResizeModes;
+                return modes[choice];
             }
             set
             {
-                var resolutions = (ObservableCollection<string>)ResizeModes;
-                string resolution = value.ToString();
-                int choice = resolutions.IndexOf(resolution);
+                var modes = (ObservableCollection<string>)ResizeModes;
+                string mode = value.ToString();
+                int choice = modes.IndexOf(mode);
                 VideoProfileElement.Element("m_CmFile/eResizeMode")["dwUserChoice"] = choice;
                 OnPropertyChanged("ResizeModesSelected");
             }
@@ -350,8 +348,8 @@ namespace VideoConverter3.ViewModel.Utils
             get
             {
                 int choice = (int)VideoProfileElement.Element("m_CmFile/eResizeMode")["dwDefPropIndex"];
-                var resolutions = (ObservableCollection<string>)ResizeModes;
-                return resolutions[choice];
+                var modes = (ObservableCollection<string>)ResizeModes;
+                return modes[choice];
             }
         }
 
@@ -395,15 +393,14 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
 
                 var channels = new ObservableCollection<string>();
-                IList<VideoProfileElement> all_modes = bitrates[selectedcodec].Child("eStereoMode").Childs;
+                IList<VideoProfileElement> all_modes = encoders[selectedcodec].Child("eStereoMode").Childs;
                 foreach (VideoProfileElement mode in all_modes)
                 {
                     object sname = mode["sName"];
-                    bool visible = (bool)mode["hrVisible"];
                     if (sname != null)
                     {
                         channels.Add(sname.ToString());
@@ -417,22 +414,22 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var resolutions = (ObservableCollection<string>)AudioChannels;
-                int selected = (int)bitrates[selectedcodec].Child("eStereoMode")["dwUserChoice"];
-                if (selected == -1 || selected >= resolutions.Count)
+                var channels = (ObservableCollection<string>)AudioChannels;
+                int selected = (int)encoders[selectedcodec].Child("eStereoMode")["dwUserChoice"];
+                if (selected == -1 || selected >= channels.Count)
                 {
                     return AudioChannelDefault;
                 }
-                return resolutions[selected];
+                return channels[selected];
             }
             set
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var resolutions = (ObservableCollection<string>)AudioChannels;
-                bitrates[selectedcodec].Child("eStereoMode")["dwUserChoice"] = resolutions.IndexOf(value.ToString());
+                var channels = (ObservableCollection<string>)AudioChannels;
+                encoders[selectedcodec].Child("eStereoMode")["dwUserChoice"] = channels.IndexOf(value.ToString());
                 OnPropertyChanged("AudioChannelSelected");
             }
         }
@@ -441,12 +438,12 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var resolutions = (ObservableCollection<string>)AudioChannels;
+                var channels = (ObservableCollection<string>)AudioChannels;
                 // The profile key is spelled "dwDeafultMode" and must be used exactly as written.
-                int selected = (int)bitrates[selectedcodec].Child("eStereoMode")["dwDeafultMode"];
-                return resolutions[selected];
+                int selected = (int)encoders[selectedcodec].Child("eStereoMode")["dwDeafultMode"];
+                return channels[selected];
             }
         }
 
@@ -454,9 +451,9 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                return bitrates[selectedcodec].Child("eStereoMode")["hrVisible"];
+                return encoders[selectedcodec].Child("eStereoMode")["hrVisible"];
             }
         }
 
@@ -466,9 +463,9 @@ namespace VideoConverter3.ViewModel.Utils
             {
                 try
                 {
-                    IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                    IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                     int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                    return ((bool) bitrates[selectedcodec].Child("eStereoMode")["hrChangeable"]) && ((bool)AudioChannelsVisibility);
+                    return ((bool) encoders[selectedcodec].Child("eStereoMode")["hrChangeable"]) && ((bool)AudioChannelsVisibility);
                 }
                 catch
                 {
@@ -481,10 +478,10 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
 
-                return bitrates[selectedcodec].Child("vBitrate")["vlValues"];
+                return encoders[selectedcodec].Child("vBitrate")["vlValues"];
             }
         }
 
@@ -492,22 +489,22 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var rest = (ObservableCollection<string>)AudioBitrates;
-                int selected = (int) bitrates[selectedcodec].Child("vBitrate")["lUserChoice"];
-                if (selected == -1 || selected >= rest.Count)
+                var bitrates = (ObservableCollection<string>)AudioBitrates;
+                int selected = (int) encoders[selectedcodec].Child("vBitrate")["lUserChoice"];
+                if (selected == -1 || selected >= bitrates.Count)
                 {
                     return AudioBitratesDefault;
                 }
-                return rest[selected];
+                return bitrates[selected];
             }
             set
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var rest = (ObservableCollection<string>)AudioBitrates;
-                bitrates[selectedcodec].Child("vBitrate")["lUserChoice"] = rest.IndexOf(value.ToString());
+                var bitrates = (ObservableCollection<string>)AudioBitrates;
+                encoders[selectedcodec].Child("vBitrate")["lUserChoice"] = bitrates.IndexOf(value.ToString());
                 OnPropertyChanged("AudioBitratesSelected");
             }
         }
@@ -516,11 +513,11 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var rest = (ObservableCollection<string>)AudioBitrates;
-                int defvalue = (int)bitrates[selectedcodec].Child("vBitrate")["lDeafultValue"];
-                return rest[defvalue];
+                var bitrates = (ObservableCollection<string>)AudioBitrates;
+                int defvalue = (int)encoders[selectedcodec].Child("vBitrate")["lDeafultValue"];
+                return bitrates[defvalue];
             }
         }
 
@@ -528,9 +525,9 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                return bitrates[selectedcodec].Child("vBitrate")["hrVisible"];
+                return encoders[selectedcodec].Child("vBitrate")["hrVisible"];
             }
         }
 
@@ -540,9 +537,9 @@ namespace VideoConverter3.ViewModel.Utils
             {
                 try
                 {
-                    IList<VideoProfileElement> bitrates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                    IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                     int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                    return ((bool) bitrates[selectedcodec].Child("vBitrate")["hrChangeable"]) && ((bool)AudioBitratesVisibility);
+                    return ((bool) encoders[selectedcodec].Child("vBitrate")["hrChangeable"]) && ((bool)AudioBitratesVisibility);
                 }
                 catch
                 {
@@ -555,10 +552,10 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> rates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
                 // The profile key is spelled "vSampletrate" and must be used exactly as written.
-                return rates[selectedcodec].Child("vSampletrate")["vlValues"];
+                return encoders[selectedcodec].Child("vSampletrate")["vlValues"];
             }
         }
 
@@ -566,22 +563,22 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> rates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var rata = (ObservableCollection<string>)AudioSamplerates;
-                int selected = (int)rates[selectedcodec].Child("vSampletrate")["lUserChoice"];
-                if (selected == -1 || selected >= rata.Count)
+                var sampleRates = (ObservableCollection<string>)AudioSamplerates;
+                int selected = (int)encoders[selectedcodec].Child("vSampletrate")["lUserChoice"];
+                if (selected == -1 || selected >= sampleRates.Count)
                 {
                     return AudioSampleratesDefault;
                 }
-                return rata[selected];
+                return sampleRates[selected];
             }
             set
             {
-                IList<VideoProfileElement> rates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var rata = (ObservableCollection<string>)AudioSamplerates;
-                rates[selectedcodec].Child("vSampletrate")["lUserChoice"] = rata.IndexOf(value.ToString());
+                var sampleRates = (ObservableCollection<string>)AudioSamplerates;
+                encoders[selectedcodec].Child("vSampletrate")["lUserChoice"] = sampleRates.IndexOf(value.ToString());
                 OnPropertyChanged("AudioSampleratesSelected");
             }
         }
@@ -590,11 +587,11 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> rates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                var rata = (ObservableCollection<string>)AudioSamplerates;
-                int defvalue = (int)rates[selectedcodec].Child("vSampletrate")["lDeafultValue"];
-                return rata[defvalue];
+                var sampleRates = (ObservableCollection<string>)AudioSamplerates;
+                int defvalue = (int)encoders[selectedcodec].Child("vSampletrate")["lDeafultValue"];
+                return sampleRates[defvalue];
             }
         }
 
@@ -602,9 +599,9 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> rates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                 int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                return rates[selectedcodec].Child("vSampletrate")["hrVisible"];
+                return encoders[selectedcodec].Child("vSampletrate")["hrVisible"];
             }
         }
 
@@ -614,9 +611,9 @@ namespace VideoConverter3.ViewModel.Utils
             {
                 try
                 {
-                    IList<VideoProfileElement> rates = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
+                    IList<VideoProfileElement> encoders = VideoProfileElement.ElementChilds("m_CmFile/m_CmAudio/vEncoders");
                     int selectedcodec = (int)VideoProfileElement.Element("m_CmFile/m_CmAudio/vEncoders")["m_lChoice"];
-                    return ((bool) rates[selectedcodec].Child("vSampletrate")["hrChangeable"]) && ((bool)AudioSampleratesVisibility);
+                    return ((bool) encoders[selectedcodec].Child("vSampletrate")["hrChangeable"]) && ((bool)AudioSampleratesVisibility);
                 }
                 catch
                 {
@@ -651,27 +648,27 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                int minusinnexIs = 0;
-                var item = VideoProfileElement.Element("m_CmFile/eResizeMode").Childs;
-                foreach (VideoProfileElement it in item)
+                int keepIndex = 0;
+                var resizeModes = VideoProfileElement.Element("m_CmFile/eResizeMode").Childs;
+                foreach (VideoProfileElement mode in resizeModes)
                 {
-                    if ((int)it["lValue"] == -1)
+                    if ((int)mode["lValue"] == -1)
                         break;
-                    minusinnexIs++;
+                    keepIndex++;
                 }
 
                 int userChoice = (int)VideoProfileElement.Element("m_CmFile/eResizeMode")["dwUserChoice"];
 
                 var elements = (ObservableCollection<string>)KeepResolution;
-                if (userChoice == -1 || userChoice >= item.Count)
+                if (userChoice == -1 || userChoice >= resizeModes.Count)
                 {
                     return KeepResolutionDefault;
                 }
 
                 // Choosing the keep entry locks the resize mode and resolution controls. This
-                // getter has a side effect: it sets ResizeModesChangeable and
+                // getter has a side effect: mode sets ResizeModesChangeable and
                 // ResolutionChangeable, which raises their change notifications.
-                if (userChoice == minusinnexIs)
+                if (userChoice == keepIndex)
                 {
                     ResizeModesChangeable = false;
                     ResolutionChangeable = false;
@@ -684,13 +681,13 @@ namespace VideoConverter3.ViewModel.Utils
             }
             set
             {
-                int minusinnexIs = 0;
-                var item = VideoProfileElement.Element("m_CmFile/eResizeMode").Childs;
-                foreach (VideoProfileElement it in item)
+                int keepIndex = 0;
+                var resizeModes = VideoProfileElement.Element("m_CmFile/eResizeMode").Childs;
+                foreach (VideoProfileElement mode in resizeModes)
                 {
-                    if ((int)it["lValue"] == -1)
+                    if ((int)mode["lValue"] == -1)
                         break;
-                    minusinnexIs++;
+                    keepIndex++;
                 }
 
                 var elements = (ObservableCollection<string>)KeepResolution;
@@ -704,7 +701,7 @@ namespace VideoConverter3.ViewModel.Utils
                     VideoProfileElement.Element("m_CmFile/eResizeMode")["dwUserChoice"] =
                         VideoProfileElement.Element("m_CmFile/eResizeMode")["dwDefPropIndex"];
                 else
-                    VideoProfileElement.Element("m_CmFile/eResizeMode")["dwUserChoice"] = minusinnexIs;
+                    VideoProfileElement.Element("m_CmFile/eResizeMode")["dwUserChoice"] = keepIndex;
 
                 OnPropertyChanged("KeepResolutionSelected");
             }
@@ -771,9 +768,9 @@ namespace VideoConverter3.ViewModel.Utils
                 // A false bChangeFrameRate means the source frame rate is kept, shown as the first
                 // (ON) entry. Reading this also sets FrameRatesChangeable, which locks the frame
                 // rates while the source frame rate is kept.
-                bool beCHange = (bool)VideoProfileElement.Element("m_CmFile/bChangeFrameRate")["value"];
+                bool changeFrameRate = (bool)VideoProfileElement.Element("m_CmFile/bChangeFrameRate")["value"];
                 var elements = (ObservableCollection<string>)KeepFramerate;
-                if (!beCHange)
+                if (!changeFrameRate)
                 {
                     FrameRatesChangeable = false;
                     return elements[0];
@@ -846,18 +843,17 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> all_changes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
-                var changes = new ObservableCollection<string>();
-                foreach (VideoProfileElement change in all_changes)
+                IList<VideoProfileElement> all_modes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
+                var modes = new ObservableCollection<string>();
+                foreach (VideoProfileElement mode in all_modes)
                 {
-                    object sname = change["sName"];
-                    bool visible = (bool)change["hrVisible"];
+                    object sname = mode["sName"];
                     if (sname != null)
                     {
-                        changes.Add(TranslateImageCalculation(change));
+                        modes.Add(TranslateImageCalculation(mode));
                     }
                 }
-                return changes;
+                return modes;
             }
         }
         /// <summary>
@@ -868,20 +864,20 @@ namespace VideoConverter3.ViewModel.Utils
         {
             get
             {
-                IList<VideoProfileElement> all_changes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
-                var changes = new ObservableCollection<string>();
-                foreach (VideoProfileElement change in all_changes)
+                IList<VideoProfileElement> all_modes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
+                var modes = new ObservableCollection<string>();
+                foreach (VideoProfileElement mode in all_modes)
                 {
-                    object sname = change["sName"];
+                    object sname = mode["sName"];
                    
-                    bool visible = (bool)change["hrVisible"];
+                    bool visible = (bool)mode["hrVisible"];
                     if (sname != null)
                     {
                         if (visible)
-                            changes.Add(TranslateImageCalculation(change));
+                            modes.Add(TranslateImageCalculation(mode));
                     }
                 }
-                return changes;
+                return modes;
             }
         }
         /// <summary>
@@ -893,24 +889,24 @@ namespace VideoConverter3.ViewModel.Utils
             get
             {
                 int choice = (int)VideoProfileElement.Element("m_CmFile/eImageEnhanceMode")["dwUserChoice"];
-                IList<VideoProfileElement> changes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
-                if (choice == -1 || choice >= changes.Count)
+                IList<VideoProfileElement> modes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
+                if (choice == -1 || choice >= modes.Count)
                 {
                     return ImageCalculationsDefault;
                 }
-                return TranslateImageCalculation(changes[choice]);
+                return TranslateImageCalculation(modes[choice]);
             }
             // The match is found by substring containment against the translated names, and the
             // first hit wins. If nothing matches, i ends up equal to the child count. The getter
             // then treats that value as out of range and shows the default.
             set
             {
-                IList<VideoProfileElement> all_changes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
+                IList<VideoProfileElement> all_modes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
                 int i = 0;
                 object sname;
-                foreach (VideoProfileElement change in all_changes)
+                foreach (VideoProfileElement mode in all_modes)
                 {
-                    sname = TranslateImageCalculation(change);
+                    sname = TranslateImageCalculation(mode);
                     if (sname != null && sname.ToString().Contains(value.ToString()))
                     {
                         break;
@@ -927,8 +923,8 @@ namespace VideoConverter3.ViewModel.Utils
             get
             {
                 int defvalue = (int)VideoProfileElement.Element("m_CmFile/eImageEnhanceMode")["dwDefPropIndex"];
-                IList<VideoProfileElement> changes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
-                return TranslateImageCalculation(changes[defvalue]);
+                IList<VideoProfileElement> modes = VideoProfileElement.ElementChilds("m_CmFile/eImageEnhanceMode");
+                return TranslateImageCalculation(modes[defvalue]);
             }
         }
 
@@ -944,30 +940,30 @@ namespace VideoConverter3.ViewModel.Utils
             object sname = element["sName"];
             if (elementstring != null && elementstring.Contains("BALANCED"))
             {
-                string translator = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_BALANCED").ToString();
-                if (translator != null && !translator.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_BALANCED"))
-                    return translator;
+                string translation = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_BALANCED").ToString();
+                if (translation != null && !translation.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_BALANCED"))
+                    return translation;
                 return sname.ToString();
             }
             if (elementstring != null && elementstring.Contains("FAST"))
             {
-                string translator = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_FAST").ToString();
-                if (translator != null && !translator.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_FAST"))
-                    return translator;
+                string translation = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_FAST").ToString();
+                if (translation != null && !translation.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_FAST"))
+                    return translation;
                 return sname.ToString();
             }
             if (elementstring != null && elementstring.Contains("BEST"))
             {
-                string translator = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_BEST").ToString();
-                if (translator != null && !translator.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_BEST"))
-                    return translator;
+                string translation = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_BEST").ToString();
+                if (translation != null && !translation.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_BEST"))
+                    return translation;
                 return sname.ToString();
             }
             if (elementstring != null && elementstring.Contains("OFF"))
             {
-                string translator = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_OFF").ToString();
-                if (translator != null && !translator.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_OFF"))
-                    return translator;
+                string translation = TranslationManager.Instance.Translate("IDS_PRF_D0_IMAGEENHANCEMODE_OFF").ToString();
+                if (translation != null && !translation.Contains("IDS_PRF_D0_IMAGEENHANCEMODE_OFF"))
+                    return translation;
                 return sname.ToString();
             }
             // Elements matching none of the keywords always show their raw sName.
@@ -1096,7 +1092,7 @@ namespace VideoConverter3.ViewModel.Utils
             {
                 // Read from the main view model on every access. The setter stores nothing and
                 // only asks the view to re-read.
-                return (bool)ViewModelMain.VMMain.VideoContainer.VideoInformation.QualityIsInProfile;
+                return ViewModelMain.VMMain.VideoContainer.VideoInformation.QualityIsInProfile;
             }
             set
             {
