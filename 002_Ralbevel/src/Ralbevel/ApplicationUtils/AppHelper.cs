@@ -14,7 +14,6 @@ using Ralbevel.Exceptions;
 using Ralbevel.Localization;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using System.Security.Policy;
 
 namespace Ralbevel.ApplicationUtils
 {
@@ -133,7 +132,7 @@ namespace Ralbevel.ApplicationUtils
           // No resolver, so the file is loaded without fetching any external DTD or entity it
           // refers to.
           xmlDoc.XmlResolver = null;
-          xmlDoc.Load((regFile));
+          xmlDoc.Load(regFile);
           XmlElement root = xmlDoc.DocumentElement;
           if (root != null)
           {
@@ -778,10 +777,8 @@ namespace Ralbevel.ApplicationUtils
     /// <returns></returns>
     public string GetRegistryString(string section, string key, string defaultValue = null, RegistryKey[] registryRoots = null)
     {
-      object result = GetRegistryValue(section, key, RegistryValueKind.String, defaultValue, registryRoots);
-
       // try get as string
-      return (result as string);
+      return GetRegistryValue(section, key, RegistryValueKind.String, defaultValue, registryRoots) as string;
     }
 
 
@@ -826,10 +823,10 @@ namespace Ralbevel.ApplicationUtils
     {
       char[] invalids = Path.GetInvalidFileNameChars();
 
-      foreach (char invalidel in invalids)
+      foreach (char invalidChar in invalids)
       {
         // Invalid characters are dropped, not replaced, e.g. "a:b?.mp4" becomes "ab.mp4".
-        fileName = fileName.Replace(invalidel.ToString(), "");
+        fileName = fileName.Replace(invalidChar.ToString(), "");
       }
       return fileName;
     }
@@ -990,20 +987,20 @@ namespace Ralbevel.ApplicationUtils
         {
           // FileInfo is never null here; a missing target file reports an early LastWriteTimeUtc,
           // so it counts as older and gets copied.
-          var fi2 = new FileInfo(Path.Combine(target.ToString(), fi.Name));
-          if (fi2 == null || fi.LastWriteTimeUtc > fi2.LastWriteTimeUtc)
+          var targetFile = new FileInfo(Path.Combine(target.ToString(), fi.Name));
+          if (targetFile == null || fi.LastWriteTimeUtc > targetFile.LastWriteTimeUtc)
           {
             // Only files newer in the shared folder are copied, and existing files are
             // overwritten. Files that exist only in the target stay untouched.
-            fi.CopyTo(fi2.FullName, true);
+            fi.CopyTo(targetFile.FullName, true);
           }
         }
 
         // copy directories recursively
-        foreach (DirectoryInfo S in source.GetDirectories())
+        foreach (DirectoryInfo sourceSubDir in source.GetDirectories())
         {
-          DirectoryInfo T = target.CreateSubdirectory(S.Name);
-          UpdateDirectory(S, T);
+          DirectoryInfo targetSubDir = target.CreateSubdirectory(sourceSubDir.Name);
+          UpdateDirectory(sourceSubDir, targetSubDir);
         }
       }
       catch (IOException ex)
@@ -1062,7 +1059,7 @@ namespace Ralbevel.ApplicationUtils
 
       // The assembly is loaded into a separate domain, and that domain is then unloaded once the
       // version has been read.
-      AppDomain domain = AppDomain.CreateDomain("AD #2", (Evidence)null, appdomainsetup);
+      AppDomain domain = AppDomain.CreateDomain("AD #2", null, appdomainsetup);
 
       try
       {
