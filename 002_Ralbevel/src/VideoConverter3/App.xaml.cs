@@ -53,13 +53,13 @@ namespace VideoConverter3
                         // A missing key leaves roamingKey null, so GetValue throws and is swallowed,
                         // leaving the default language in place.
                         Microsoft.Win32.RegistryKey roamingKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\SuperEasy Software\Video Converter 3");
-                        object settingsVersion = roamingKey.GetValue("Language");
+                        object savedLanguage = roamingKey.GetValue("Language");
                         roamingKey.Close();
-                        if (settingsVersion != null && settingsVersion.ToString().Length > 0)
+                        if (savedLanguage != null && savedLanguage.ToString().Length > 0)
                         {
                             foreach (var culture in Ralbevel.Localization.TranslationManager.Instance.Languages)
                             {
-                                if (settingsVersion.ToString().ToLower() == culture.Name.ToLower())
+                                if (savedLanguage.ToString().ToLower() == culture.Name.ToLower())
                                     Ralbevel.Localization.TranslationManager.Instance.CurrentLanguage = culture;
                             }
                         }

@@ -124,7 +124,6 @@ namespace VideoConverter3
                         }
                         if (strHelpFile != null)
                         {
-                            string strFileName = System.IO.Path.GetFileName(strHelpFile);
                             System.Windows.Forms.Help.ShowHelp(null, strHelpFile);
                         }
                     }
@@ -176,11 +175,9 @@ namespace VideoConverter3
             PresentationSource ps = PresentationSource.FromVisual(Application.Current.MainWindow);
             // TransformToDevice gives the DPI factor, e.g. 1.25 at 120 DPI, so 1.25 * 96 = 120.
             System.Windows.Media.Matrix matrix = ps.CompositionTarget.TransformToDevice;
-            double xDpi = matrix.M11;
-            double yDpi = matrix.M22;
+            double dpiScaleX = matrix.M11;
 
-            double dpix = xDpi * 96;
-            double dpiy = yDpi * 96;
+            double dpix = dpiScaleX * 96;
 
             double primaryScreenWidth = SystemParameters.PrimaryScreenWidth;
             double primaryScreenHeight = SystemParameters.PrimaryScreenHeight;

@@ -79,8 +79,7 @@ namespace Ralbevel.Localization
                                 // gives "de-de". Otherwise the file is skipped with a trace.
                                 string sXMLLanguage = doc.DocumentElement.Attributes["Language"].Value;
 
-                                string temp = key;
-                                string sFilenameLanguage = temp.Substring((temp.LastIndexOf("_") + 1), 5); // Calulate length of language name in localization xml file name
+                                string sFilenameLanguage = key.Substring((key.LastIndexOf("_") + 1), 5); // Calulate length of language name in localization xml file name
                                 if(!CultureInfo.GetCultures(CultureTypes.AllCultures).Any(c=>c.Name.Equals(sXMLLanguage)))
                                 {
                                     Trace.WriteLine("LOCALISATION ERROR: " + sXMLLanguage + " is not a valid CultureInfo. Please check " + key);
@@ -122,8 +121,8 @@ namespace Ralbevel.Localization
 
                         string sXMLLanguage = doc.DocumentElement.Attributes["Language"].Value;
 
-                        string temp = file.Name;
-                        string sFilenameLanguage = temp.Substring((temp.LastIndexOf("_") + 1), 5); // Calulate length of language name in localization xml file name
+                        string sFileName = file.Name;
+                        string sFilenameLanguage = sFileName.Substring((sFileName.LastIndexOf("_") + 1), 5); // Calulate length of language name in localization xml file name
                         if (!CultureInfo.GetCultures(CultureTypes.AllCultures).Any(c => c.Name.Equals(sXMLLanguage)))
                         {
                             Trace.WriteLine("LOCALISATION ERROR: " + sXMLLanguage + " is not a valid CultureInfo. Please check " + file.FullName);

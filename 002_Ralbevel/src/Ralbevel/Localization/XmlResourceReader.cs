@@ -66,10 +66,10 @@ namespace Ralbevel.Localization
         {
             XDocument document = null;
             string sLang = cultureInfo.Name;
-            var sassemblyPath = Assembly.GetEntryAssembly().GetName().Name;
+            var sAssemblyName = Assembly.GetEntryAssembly().GetName().Name;
             // File name is "<entry assembly name>_<culture name>.xml", e.g. "App_de-DE.xml", in
             // the "translation" folder beside the program.
-            string sFileName = sassemblyPath + "_" + sLang + ".xml";
+            string sFileName = sAssemblyName + "_" + sLang + ".xml";
             string sFile = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "translation"), sFileName);
 
             // In the designer, the file comes from the folder named by TRANSLATIONDIR or a fixed
@@ -105,8 +105,7 @@ namespace Ralbevel.Localization
                     var streamReader = new StreamReader(stream);
                     if (streamReader != null)
                     {
-                        string line = streamReader.ReadToEnd();
-                        document = XDocument.Parse(line);
+                        document = XDocument.Parse(streamReader.ReadToEnd());
                         streamReader.Close();
                     }
                 }

@@ -31,8 +31,7 @@ namespace VideoConverter3.View.Navigation {
 
             NavigationSub page = new NavigationSub();
 
-            ViewModelNavigationSub navigationSub = vm.NavigationSub;
-            page.DataContext = navigationSub;
+            page.DataContext = vm.NavigationSub;
 
             if( currentPopup != null ) {
                 NavigationSub nsub = ( NavigationSub )currentPopup.Child;
