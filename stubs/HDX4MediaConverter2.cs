@@ -1,4 +1,4 @@
-// A plain stand-in for the conversion engine, written from the callers (001's interop file and
+// A plain stand-in for the conversion engine, written from the callers (the engine's interop file and
 // Ralbevel.Util.MediaConverter). The maker's encoder can't be had, so its two creatable classes
 // are managed classes here: they queue the jobs and run them on a worker thread, reporting start,
 // progress per job and stop, and create each job's target file empty. Nothing is encoded. The
