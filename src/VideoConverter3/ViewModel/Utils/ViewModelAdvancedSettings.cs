@@ -666,7 +666,7 @@ namespace VideoConverter3.ViewModel.Utils
                 }
 
                 // Choosing the keep entry locks the resize mode and resolution controls. This
-                // getter has a side effect: mode sets ResizeModesChangeable and
+                // getter has a side effect: it sets ResizeModesChangeable and
                 // ResolutionChangeable, which raises their change notifications.
                 if (userChoice == keepIndex)
                 {
