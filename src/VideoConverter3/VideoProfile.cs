@@ -141,14 +141,7 @@ namespace VideoConverter3
         /// </summary>
         public void Save()
         {
-            try
-            {
-                Document.Save(File);
-            }
-            catch
-            {
-                throw;
-            }
+            Document.Save(File);
         }
     }
 }
