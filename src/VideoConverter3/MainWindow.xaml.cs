@@ -16,6 +16,9 @@ namespace VideoConverter3
 {
     public partial class MainWindow : Window
     {
+        // Set when the constructor restores the saved size, which Window_Loaded then keeps.
+        private bool sizeRestored;
+
         public MainWindow()
         {
             InitializeComponent();
@@ -29,6 +32,7 @@ namespace VideoConverter3
                     this.Top = Properties.Settings.Default.Location.Top;
                     this.Width = Properties.Settings.Default.Location.Width;
                     this.Height = Properties.Settings.Default.Location.Height;
+                    sizeRestored = true;
                 }
             
                 if (Properties.Settings.Default.WindowState == WindowState.Maximized)
@@ -242,8 +246,6 @@ namespace VideoConverter3
                 Scale.ScaleY = 0.75f * scaleToDpi;
             }
 
-            // A size restored in the constructor is kept; otherwise the window opens at its minimum.
-            bool restored = Properties.Settings.Default.RememberWindowSizePosition && Properties.Settings.Default.Location != System.Windows.Rect.Empty;
             if (primaryScreenWidth > 1200)
             {
                 // The fixed size is the minimum, so the window cannot be shrunk below it.
@@ -262,7 +264,8 @@ namespace VideoConverter3
             {
                 MinHeight = primaryScreenHeight - 100;
             }
-            if (!restored)
+            // A size restored in the constructor is kept; otherwise the window opens at its minimum.
+            if (!sizeRestored)
             {
                 this.Width = MinWidth;
                 this.Height = MinHeight;
