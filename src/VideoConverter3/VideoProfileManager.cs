@@ -108,7 +108,7 @@ namespace VideoConverter3
                     {
                         // Only an equal category is dropped, so "Web" is still added after "Web
                         // Video".
-                        if (tmp.Where(p => p.Equals(category)).ToList().Count == 0)
+                        if (!tmp.Contains(category))
                         {
                             tmp.Add(category);
                         }
@@ -128,7 +128,7 @@ namespace VideoConverter3
                     foreach (String category in profile.CategorysIds)
                     {
                         // Same test as Categorys, applied to the untranslated ids.
-                        if (tmp.Where(p => p.Equals(category)).ToList().Count == 0)
+                        if (!tmp.Contains(category))
                         {
                             tmp.Add(category);
                         }
@@ -147,7 +147,7 @@ namespace VideoConverter3
                 IList<string> categorys = profile.CategorysIds;
                 // A profile matches when any of its ids equals the given one, so "HD" does not
                 // select a profile whose id is "HD Video".
-                if (categorys.Where(p => p.Equals(category)).ToList().Count > 0)
+                if (categorys.Contains(category))
                 {
                     tmp.Add(profile);
                 }
